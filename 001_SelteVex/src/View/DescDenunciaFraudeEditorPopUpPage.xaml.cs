@@ -1,0 +1,52 @@
+using SelteVex.ViewModel;
+using Rg.Plugins.Popup.Services;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace SelteVex.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DescDenunciaFraudeEditorPopUpPage : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        private DenunciaFraudeViewModel denunciaFraudeViewModelOk;
+
+        public DescDenunciaFraudeEditorPopUpPage()
+        {
+            InitializeComponent();
+        }
+
+        public DescDenunciaFraudeEditorPopUpPage(DenunciaFraudeViewModel denunciaFraudeViewModel)
+        {
+            InitializeComponent();
+            denunciaFraudeViewModelOk = denunciaFraudeViewModel;
+            // Starts from the current description, so reopening the pop-up edits the existing
+            // text.
+            ComentariosEditor.Text = denunciaFraudeViewModelOk.DescDenunciaFraude;
+        }
+
+        private async void BtnAceptar(System.Object sender, EventArgs e)
+        {
+            // Only accept writes the editor text back; cancel leaves the report's description
+            // unchanged.
+            denunciaFraudeViewModelOk.DescDenunciaFraude = ComentariosEditor.Text;
+            await PopupNavigation.Instance.PopAsync(true);
+        }
+
+        private async void BtnCancelar(System.Object sender, EventArgs e)
+        {
+            await PopupNavigation.Instance.PopAsync(true);
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // Screens 320 units wide or narrower get label font size 16.
+            if (this.Width <= 320)
+            {
+                lblDescripcionFraude.FontSize = 16;
+            }
+        }
+    }
+}
