@@ -5,6 +5,7 @@ using Android.Graphics;
 using SelteVex.Interfaces;
 using System.IO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SelteVex.Droid.BarcodeService))]
 namespace SelteVex.Droid
 {
     public class BarcodeService : IBarcodeService

@@ -76,7 +76,7 @@ namespace SelteVex.Droid
         /// A null view shows nothing. LENGTH goes straight to Snackbar.Make. The snackbar is kept
         /// in a field so OnDestroy can dismiss it.
         /// </summary>
-        public void showSnackbar(View view, String msg, int LENGTH)
+        public void showSnackbar(Android.Views.View view, String msg, int LENGTH)
         {
 
             if (view == null) return;
@@ -91,7 +91,7 @@ namespace SelteVex.Droid
         /// Same as the overload above, but both the message and the action text use the off-white
         /// colour.
         /// </summary>
-        public void showSnackbar(View view, String msg, int LENGTH, String action)
+        public void showSnackbar(Android.Views.View view, String msg, int LENGTH, String action)
         {
 
             if (view == null) return;
@@ -139,7 +139,7 @@ namespace SelteVex.Droid
         {
             // The back arrow is routed to OnBackPressed, and the base handler still runs
             // afterwards.
-            if (item.ItemId == Resource.Id.home)
+            if (item.ItemId == Android.Resource.Id.Home)
             {
                 OnBackPressed();
             }
@@ -150,7 +150,7 @@ namespace SelteVex.Droid
         /// A click less than 1000 ms after the last accepted one leaves lastClickTime unchanged.
         /// For example, a click 500 ms later is ignored and one 1200 ms later is recorded.
         /// </summary>
-        public void preventDoubleClick(View view)
+        public void preventDoubleClick(Android.Views.View view)
         {
             if (SystemClock.ElapsedRealtime() - lastClickTime < 1000)
             {
@@ -192,13 +192,13 @@ namespace SelteVex.Droid
             bool result = false;
             try
             {
-                View v = CurrentFocus;
+                Android.Views.View v = CurrentFocus;
                 // The event is dispatched first so that a focus change it causes is already
                 // applied to CurrentFocus.
                 result = base.DispatchTouchEvent(ev);
                 if (shouldPerformDispatchTouch && v is EditText)
                 {
-                    View w = CurrentFocus;
+                    Android.Views.View w = CurrentFocus;
 
                     int[] scrcoords = new int[2];
 
@@ -234,6 +234,17 @@ namespace SelteVex.Droid
             builder.SetPositiveButton("Configuración", SettingsAction);
             builder.SetNegativeButton(Resource.String.lbl_cancel, CancelAction);
             builder.Create().Show();
+        }
+
+        // "Configuración" opens this app's page in the system settings, where the permission can be granted.
+        void SettingsAction(object sender, DialogClickEventArgs e)
+        {
+            StartActivity(new Intent(Android.Provider.Settings.ActionApplicationDetailsSettings, Android.Net.Uri.FromParts("package", PackageName, null)));
+        }
+
+        // Cancel only closes the dialog (the dialog dismisses itself after a button click).
+        void CancelAction(object sender, DialogClickEventArgs e)
+        {
         }
 
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)

@@ -4,6 +4,7 @@ using SQLite.Net.Interop;
 using SQLite.Net.Platform.XamarinAndroid;
 using SelteVex.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SelteVex.Droid.Config))]
 namespace SelteVex.Droid
 {
     /// <summary>

@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using Xamarin.Forms.Platform.Android;
 using System;
 
+[assembly: ExportRenderer(typeof(CustomMapLocationSetter), typeof(CustomMapLocationSetterRenderer))]
 namespace SelteVex.Droid
 {
     /// <summary>

@@ -17,6 +17,7 @@ using Position = Xamarin.Forms.Maps.Position;
 using SelteVex.Interfaces;
 using Plugin.Geolocator.Abstractions;
 
+[assembly: ExportRenderer(typeof(CustomMap), typeof(CustomMapRenderer))]
 namespace SelteVex.Droid
 {
     /// <summary>

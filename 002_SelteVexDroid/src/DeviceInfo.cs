@@ -3,6 +3,7 @@ using SelteVex.Interfaces;
 using Android.Telephony;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SelteVex.Droid.DeviceInfo))]
 namespace SelteVex.Droid
 {
     public class DeviceInfo : IDeviceInfo

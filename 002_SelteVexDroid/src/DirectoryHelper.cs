@@ -3,6 +3,7 @@ using System.IO;
 using SelteVex.Droid;
 using SelteVex.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(SelteVex.Droid.DirectoryHelper))]
 namespace SelteVex.Droid
 {
     public class DirectoryHelper : IFileManager
