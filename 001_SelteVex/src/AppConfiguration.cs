@@ -112,6 +112,7 @@ namespace SelteVex
 
         //Reporte de daños
         public static string DIRECCIONES_REPORTE = "Mantenimiento/GetDireccion";
+        public static string VALIDAR_NIC = "Mantenimiento/ValidarNic";
         public static string MANTENIMIENTOS = "IxmeliaMantenimiento/GetMantenimientosMitevik";
         public static string ACTUALIZAR_ALIAS = "DatosEnergy/UpdateAlias";
         public static string CIRCUITO_Y_ALIAS = "DatosEnergy/Get";
@@ -123,11 +124,18 @@ namespace SelteVex
         //Registro del Cliente
         public static string TIPOS_IDENTIFICACION = "IdentificationType/Get";
         public static string REGISTRAR_USUARIO = "Registro/Save";
+        public static string ENVIO_SMS = "Registro/EnvioSMS";
+        public static string VALIDAR_USUARIO_WEBPAGO = "Registro/ValidarUsuarioWebPago";
+        public static string AGREGAR_FAVORITO = "NicFavorito/Suscribir";
         /// <summary>
         /// A page route segment rather than an API action, so it carries no controller/action pair.
         /// </summary>
         public static string REGISTRO_USUARIO_URL = "Registro-Usuario";
         public static string USUARIO_SUSCRIPCIONES = "NicFavorito/GetSuscripciones";
+        public static string ELIMINAR_FAVORITO = "NicFavorito/Eliminar";
+        //Pólizas con referencia anterior (AS400) y su número actual
+        public static string VALIDAR_POLIZA_AS400 = "Poliza/ValidarReferenciaAnterior";
+        public static string POLIZA_AQUACIS = "Poliza/GetPolizaActual";
 
         //TipoReclamos
         public static string TIPO_RECLAMO = "TipoReclamo/List";
@@ -140,6 +148,7 @@ namespace SelteVex
 
         //Pagar en linea
         public static string DATOS_INICIALES_PSE = "api/PSE/ObtenerDatosIniciales";
+        public static string TIPOS_DOCUMENTO_PSE = "api/PSE/ObtenerTiposDocumento";
         public static string LISTADO_DOCUMENTOS = "DocumentoCuenta/GetFacturas";
         public static string LISTADO_DOCUMENTOS_MORA = "DocumentoCuenta/Get";
         /// <summary>

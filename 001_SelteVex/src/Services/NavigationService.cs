@@ -82,7 +82,7 @@ namespace SelteVex.Services
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
+                            await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
 
                         }
                         
@@ -131,8 +131,6 @@ namespace SelteVex.Services
                             // An empty collection is passed because the menu entry has no tips;
                             // the parameterised overload receives a filled one.
                             await App.Navigator.PushAsync(new AhorroEnergiaPage(new System.Collections.ObjectModel.ObservableCollection<Model.ConsejoAhorro>()));
-                            // If the push throws, the flag stays false and this page cannot be
-                            // opened again until something else resets it.
                             mainViewModel.isOpenAhorroEnergia = true;
 
                         }
@@ -140,6 +138,7 @@ namespace SelteVex.Services
                     }
                     catch (Exception ex)
                     {
+                        mainViewModel.isOpenAhorroEnergia = true;
                         LogService.LogData($"Modelo: {DeviceInfo.Model}" + Environment.NewLine +
                             $"Nombre: {DeviceInfo.Name}" + Environment.NewLine + ex.Message + Environment.NewLine);
                     }
@@ -162,8 +161,6 @@ namespace SelteVex.Services
                                 mainViewModel.isOpenTuInformacion = false;
                                 App.ContadorMenuHamburguesa += 1;
                                 await App.Navigator.PushAsync(new TusDatosPage());
-                                // As above, an exception in the push leaves the flag false and
-                                // blocks later opens.
                                 mainViewModel.isOpenTuInformacion = true;
                             }
 
@@ -172,6 +169,7 @@ namespace SelteVex.Services
                     }
                     catch (Exception ex)
                     {
+                        mainViewModel.isOpenTuInformacion = true;
                         LogService.LogData($"Modelo: {DeviceInfo.Model}" + Environment.NewLine +
                             $"Nombre: {DeviceInfo.Name}" + Environment.NewLine + ex.Message + Environment.NewLine);
                     }
@@ -350,7 +348,7 @@ namespace SelteVex.Services
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
+                            await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
 
                         }
                     }
@@ -370,7 +368,7 @@ namespace SelteVex.Services
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
+                            await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
 
                         }
                     }
@@ -390,7 +388,7 @@ namespace SelteVex.Services
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
+                            await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
 
                         }
                     }
@@ -489,7 +487,7 @@ namespace SelteVex.Services
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
+                            await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
 
                         }
 
@@ -505,7 +503,7 @@ namespace SelteVex.Services
                     try
                     {
                         App.ContadorMenuHamburguesa += 1;
-                        await App.Navigator.PushAsync(new PuntosPagoYAtencionPage());
+                        await App.Navigator.PushAsync(new PuntosPagoYAtencionMenuPage());
 
                     }
                     catch (Exception ex)
@@ -545,13 +543,14 @@ namespace SelteVex.Services
                         }
                         else
                         {
-                            await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
+                            await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"));
 
                         }
 
                     }
                     catch (Exception ex)
                     {
+                        mainViewModel.isOpenDenunciaFraude = true;
                         LogService.LogData($"Modelo: {DeviceInfo.Model}" + Environment.NewLine +
                             $"Nombre: {DeviceInfo.Name}" + Environment.NewLine + ex.Message + Environment.NewLine);
                     }
@@ -658,8 +657,20 @@ namespace SelteVex.Services
 
         }
 
+        /// <summary>
+        /// Cierra la sesión: olvida el usuario guardado, sus códigos de validación y sus mensajes, y vuelve al registro.
+        /// </summary>
         void LogoutApp()
         {
+            new DataBase.DataAccess().EliminarUsuarioLocal();
+            App.NumeroCelular = App.NIC = App.Nombre = App.Apellidos = App.CorreoElectronico = App.NumeroDocumento = null;
+            App.IdUsuarioDnn = 0;
+            App.PolizaDefault = null;
+            App.ListaFavoritos = new System.Collections.ObjectModel.ObservableCollection<Model.ResponseFavorites>();
+            MainPageSingleton.GetInstance()._InboxPage = null;
+            mainViewModel.TotalNoticiasSinLeer = "0";
+            Application.Current.Properties.Remove("nombreUsuario");
+            Application.Current.MainPage = new RegistroPage();
         }
         internal void SetMainPage()
         {

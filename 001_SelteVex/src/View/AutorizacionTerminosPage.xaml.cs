@@ -14,7 +14,7 @@ namespace SelteVex.View
             InitializeComponent();
             var tbTerminos = new System.Text.StringBuilder();
 
-            tbTerminos.Append("Texto por definir.\n\n");
+            tbTerminos.Append("Para continuar con el registro debe aceptar los términos y condiciones de uso y autorizar el tratamiento de sus datos personales.\n\n");
 
             LblTerminos.Text = tbTerminos.ToString();
         }

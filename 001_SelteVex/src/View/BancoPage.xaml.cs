@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using SelteVex.Interfaces;
 using SelteVex.Model;
 using SelteVex.Services;
 using SelteVex.ViewModel;
@@ -55,6 +56,10 @@ namespace SelteVex.View
                 {
                     await apiService.EnviarIndicadorPagoDesdeApp(respuestaPago.Transaccion.cd_Ticket, respuestaPago.Transaccion.ds_ConceptoGeneral);
                     App.PagoRealizado = true;
+                }
+                else
+                {
+                    DependencyService.Get<IMessage>().LongAlert(respuestaPago == null ? "No fue posible consultar el estado del pago." : "Su pago se encuentra en estado " + respuestaPago.PaymentStatus + ".");
                 }
                 // Removes the page beneath this one, so the pop below lands two levels back. This
                 // needs at least two pages on the stack.

@@ -44,7 +44,7 @@ namespace SelteVex.View
             BtnSolicitar.IsEnabled = false;
 
             codigoVM.IsRunning = true;
-            codigoVM.ValidarCodigo();
+            await codigoVM.ValidarCodigo();
 
             if (codigoVM.Validado)
             {
@@ -53,6 +53,10 @@ namespace SelteVex.View
                 if (App.IdUsuarioDnn <= 0)
                 {
                     App.IdUsuarioDnn = await apiService.GetUsuarioDnn(App.CorreoElectronico);
+                    // The stored user keeps the id for the next start (App.ReadLocalUserInfo).
+                    var usuario = new DataBaseService().GetUsuario();
+                    usuario.IdUsuarioDnn = App.IdUsuarioDnn;
+                    new DataBase.DataAccess().Update(usuario);
                 }
                 navigationService.SetMainPage();
             }

@@ -22,6 +22,7 @@ namespace SelteVex.View
         {
             InitializeComponent();
             favoritoEdit = favoritoEditar;
+            BindingContext = favoritoEdit;
             apiService = new ApiService();
             messagingService = new MessagingService();
         }
@@ -92,7 +93,7 @@ namespace SelteVex.View
             // Assigning eAlias.Text re-raises TextChanged; the second pass sees an already
             // upper-case value of nine or fewer characters and assigns the same text, so the
             // recursion stops there.
-            var valor = e.NewTextValue.ToUpper();
+            var valor = (e.NewTextValue ?? string.Empty).ToUpper();
             if (valor.Count() <= 9)
             {
                 eAlias.Text = valor;

@@ -189,6 +189,7 @@ namespace SelteVex.View
             }
             catch (Exception ex)
             {
+                loaded = false;
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
 

@@ -2,13 +2,12 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SelteVex.Helpers;
-using SelteVex.View.Popups;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
 using System.Linq;
 using SelteVex.Model;
 using SelteVex.ViewModel;
-using PhotoBrowseApp.Helpers;
+using SelteVex.Enum;
 using Rg.Plugins.Popup.Services;
 
 namespace SelteVex.View
@@ -40,6 +39,16 @@ namespace SelteVex.View
             Vm.NumeroContacto = App.NumeroCelular;
             ctPoliza.IsVisible = false;
             ctDirrecion.IsVisible = false;
+            // Llegando del reporte por póliza o dirección, el formulario trae esa póliza, su
+            // dirección y el alcance del daño (una sola vez).
+            if (!string.IsNullOrEmpty(App.NicReporte))
+            {
+                Vm.Poliza = App.NicReporte;
+                Vm.Dirrecion = App.DireccionReporte;
+                Vm.UbicacionDano = App.OrigenDano == OrigenDano.SECTOR.ToString() ? "Sector" : "Predio";
+                ctPoliza.IsVisible = ctDirrecion.IsVisible = true;
+                App.NicReporte = null;
+            }
             if (Device.RuntimePlatform != Device.iOS)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
@@ -215,4 +224,14 @@ namespace SelteVex.View
 
         }
     }
+
+    #region adicionales
+
+    public class RadioButtonViewModel
+    {
+        public string Title { get; set; }
+        public bool Selected { get; set; }
+    }
+
+    #endregion
 }

@@ -1,6 +1,4 @@
 using System;
-using SelteVex.Persistence;
-using SelteVex.Utils;
 using SelteVex.ViewModel;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;

@@ -19,10 +19,6 @@ namespace SelteVex.View
             InitializeComponent();
             MttoProgVM = new MantenimientoProgramadoViewModel(MainMap);
             BindingContext = MttoProgVM;
-            // Setting the thread culture to en-US makes the culture-less double.Parse calls in the
-            // search-result tap handler read "." as the decimal separator, so coordinates like
-            // "4.60" parse as 4.60 rather than failing or scaling.
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-US");
             if (Device.RuntimePlatform != Device.iOS)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
@@ -93,7 +89,7 @@ namespace SelteVex.View
 
             this.ListaDireccionesBusqueda.IsVisible = false;
             // Both tap handlers centre the map on the entry with a 500 m radius.
-            MainMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Xamarin.Forms.Maps.Position(double.Parse(Direccion.latitud), double.Parse(Direccion.longitud)), Distance.FromMeters(500)));
+            MainMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Xamarin.Forms.Maps.Position(double.Parse(Direccion.latitud, CultureInfo.InvariantCulture), double.Parse(Direccion.longitud, CultureInfo.InvariantCulture)), Distance.FromMeters(500)));
 
         }
         private void ListaDirecciones_ItemTapped(object sender, ItemTappedEventArgs e)

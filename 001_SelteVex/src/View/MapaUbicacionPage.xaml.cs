@@ -35,7 +35,7 @@ namespace SelteVex.View
             {
                 // dfvm.Posicion is a Plugin.Geolocator position and must be converted to the Maps
                 // Position type before the map can use it.
-                Position posicion = dfvm.Posicion;
+                Plugin.Geolocator.Abstractions.Position posicion = dfvm.Posicion;
                 Xamarin.Forms.Maps.Position position = new Xamarin.Forms.Maps.Position(posicion.Latitude, posicion.Longitude);
 
                 MainMap.Pins.Add(new Pin

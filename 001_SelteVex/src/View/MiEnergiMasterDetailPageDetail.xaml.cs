@@ -70,7 +70,7 @@ namespace SelteVex.View
             ValidateUserRegistered();
             // The badge count is read from the local database right away, without waiting for
             // LoadNoticiasCountNoLoading, so it can lag one appearance behind.
-            this.mainVM.TotalNoticiasSinLeer = dataBaseService.GetNoticiasToCount().Count().ToString();
+            this.mainVM.TotalNoticiasSinLeer = dataBaseService.GetNoticiasToCount().Count(n => !n.leida).ToString();
         }
 
         private async void CargarNicFavoritos()
@@ -89,7 +89,17 @@ namespace SelteVex.View
                 return;
             }
 
-            List<ResponseFavorites> responseFavorites = await apiService.GetFavoritos(App.CorreoElectronico, App.IdUsuarioDnn);
+            List<ResponseFavorites> responseFavorites;
+            try
+            {
+                responseFavorites = await apiService.GetFavoritos(App.CorreoElectronico, App.IdUsuarioDnn);
+            }
+            catch (Exception)
+            {
+                // Sin conexión se conservan los favoritos que ya había.
+                App.ListaFavoritos = App.ListaFavoritos ?? new ObservableCollection<ResponseFavorites>();
+                return;
+            }
 
             ObservableCollection<ResponseFavorites> lista = new ObservableCollection<ResponseFavorites>();
 

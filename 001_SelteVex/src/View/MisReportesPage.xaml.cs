@@ -71,6 +71,8 @@ namespace SelteVex.View
 
         private void PickerEstado_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // Otro estado puede tener menos páginas: se vuelve a la primera.
+            MisReportesVM.Pagina = 1;
             MisReportesVM.FiltrarFacturasPoliza();
         }
     }

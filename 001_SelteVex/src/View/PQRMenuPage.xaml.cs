@@ -34,6 +34,12 @@ namespace SelteVex.View
         private async void MenuItemTapped(object sender,
             ItemTappedEventArgs e)
         {
+            // La tercera opción abre la radicación y consulta dentro de la app.
+            if (((ReporteDanoMenuItem)e.Item).texto == "PQR en la aplicación")
+            {
+                await Navigation.PushAsync(listaPQR = new ListaPQRPage());
+                return;
+            }
             // Any tapped item whose text isn't exactly this label, including a spelling or accent
             // change, falls through to the status-query branch. The cast throws if the item isn't
             // a ReporteDanoMenuItem.
@@ -58,7 +64,7 @@ namespace SelteVex.View
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"), true);
+                    await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"), true);
                 }
             }
             else
@@ -76,7 +82,7 @@ namespace SelteVex.View
                 }
                 else
                 {
-                    await PopupNavigation.Instance.PushAsync(new PopUpNotificador("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"), true);
+                    await PopupNavigation.Instance.PushAsync(new TooltipPopupPage("El módulo se encuentra en mantenimiento, ¡Gracias por su comprensión!"), true);
                 }
             }
         }

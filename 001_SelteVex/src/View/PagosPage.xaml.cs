@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using SelteVex.Services;
 using SelteVex.ViewModel;
-using SelteVex.Controls;
 
 
 namespace SelteVex.View
@@ -55,11 +54,11 @@ namespace SelteVex.View
             // contact details.
             if (!string.IsNullOrEmpty(token))            
             {
-                url = AppConfiguration.ApiHostAcuacar + "DesktopModules/Gateway.AppMobileExterno/LoginExterno.aspx?tokenJWT=" + token;
+                url = AppConfiguration.ApiHostMitevik + "DesktopModules/Gateway.AppMobileExterno/LoginExterno.aspx?tokenJWT=" + token;
             }
             else
             {
-                url = AppConfiguration.ApiHostAcuacar + "AppMobileExterno#/List/" + App.NIC +
+                url = AppConfiguration.ApiHostMitevik + "AppMobileExterno#/List/" + App.NIC +
                     "//" +
                     App.Nombre +
                     "//" +

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using SelteVex.ViewModel;
 using Plugin.Geolocator;
 using SelteVex.Interfaces;

@@ -1,7 +1,6 @@
 using SelteVex.Interfaces;
 using SelteVex.Model;
 using SelteVex.Services;
-using SelteVex.View.Popups;
 using SelteVex.ViewModel;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;
@@ -31,7 +30,7 @@ namespace SelteVex.View
             registroVM.AceptaTerminosYCondiciones = true;
             BindingContext = registroVM;
 
-            lblTerminosCondiciones.Html = "<span style=\"color: black\">Acepto los " + "<span/>" + "<a href=\"\">Términos y condiciones</a>";
+            lblTerminosCondiciones.Html = "<span style=\"color: black\">Acepto los " + "</span>" + "<a href=\"\">Términos y condiciones</a>";
 
             // Only iOS keeps the navigation bar, with its title cleared; other platforms hide the
             // bar.
@@ -75,8 +74,7 @@ namespace SelteVex.View
             }
             if (string.IsNullOrEmpty(NIC.Text) || string.IsNullOrEmpty(NumeroCelular.Text)) { registroVM.IsRunning = false; return; }
 
-            // Throws on text that does not parse as a 64-bit integer; the numeric keyboard alone
-            // does not block it, and only emptiness is checked above.
+            // ValidarEntradas2 has already checked that both are whole numbers.
             var NIC_long = Convert.ToInt64(NIC.Text);
             var celular = Convert.ToInt64(NumeroCelular.Text);
             string[] NombreApellido = new string[] { };
@@ -129,6 +127,7 @@ namespace SelteVex.View
                 registroVM.IsRunning = false;
                 return;
             }
+            user.IdUsuarioDnn = int.TryParse(idDNN, out int idUsuarioDnn) ? idUsuarioDnn : 0;
 
             RegistroRequest registroRequest = new RegistroRequest
             {
@@ -147,6 +146,7 @@ namespace SelteVex.View
                 dt_FechaNacimiento = RegistroViewModel.GetInstance().FechaNacimiento
             };
             var response = await registroVM.RegistroUsuario(idDNN, registroRequest);
+            if (response == null) { registroVM.IsRunning = false; return; }
             // A nonzero phone number in the response sends the user on to code verification; zero
             // instead links the policy as a favourite with the default alias.
             if (response.Celular != 0)
@@ -178,6 +178,7 @@ namespace SelteVex.View
                 // The alias is set in a second call after the favourite is added, so it runs on
                 // the policy just linked.
                 await apiService.EditFavoriteNic(editAliasRequest);
+                registroVM.IsRunning = false;
             }
         }
 

@@ -75,6 +75,10 @@ namespace SelteVex.View
                 }
                 
             }
+            else if (((ReporteDanoMenuItem)e.Item).texto == "Reporte por póliza o dirección")
+            {
+                await Navigation.PushAsync(new AlcanceDanoPage());
+            }
             else
             {
                 if (_MisReportesPage == null)

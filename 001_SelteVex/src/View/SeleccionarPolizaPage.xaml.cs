@@ -65,7 +65,7 @@ namespace SelteVex.View
                 bool todasPolizasCargadas = false;
                 bool primera = true;
                 int antes = App.ListaFavoritos.Count;
-                int despues = SeleccionarPolizaVM.Polizas.Where(p => p.Seleccionado = true).Count();
+                int despues = SeleccionarPolizaVM.Polizas.Where(p => p.Seleccionado == true).Count();
                 if (antes == despues)
                 {
                     foo = "Todas";
@@ -116,13 +116,12 @@ namespace SelteVex.View
                                     foo = foo + "," + p.Nic;
                                     if (p.Alias.ToLower().Contains(sinAlias.ToLower()))
                                     {
-                                        polizasStr = "(" + p.Nic + ")";
+                                        polizasStr = polizasStr + ",(" + p.Nic + ")";
                                     }
                                     else
                                     {
-                                        polizasStr = "(" + p.Alias + ")";
+                                        polizasStr = polizasStr + ",(" + p.Alias + ")";
                                     }
-                                    polizasStr = polizasStr + ",(" + p.Nic + ")";
                                     break;
                                 }
                             }

@@ -1,4 +1,3 @@
-using SelteVex.Utils;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;

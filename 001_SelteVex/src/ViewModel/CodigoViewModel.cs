@@ -3,6 +3,7 @@ using SelteVex.Services;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -78,12 +79,12 @@ namespace SelteVex.ViewModel
         {
             get
             {
-                return new GalaSoft.MvvmLight.Command.RelayCommand(ValidarCodigo); ;
+                return new GalaSoft.MvvmLight.Command.RelayCommand(async () => await ValidarCodigo());
             }
         }
         #endregion
         #region methods
-        public async void ValidarCodigo()
+        public async Task ValidarCodigo()
         {
             if (string.IsNullOrEmpty(Codigo))
             {
@@ -148,8 +149,6 @@ namespace SelteVex.ViewModel
 
                 var resAlias = await apiService.EditFavoriteNic(editAlias);
             }
-
-            navigationService.SetMainPage();
         }
         public async void SolicitarCodigo()
         {

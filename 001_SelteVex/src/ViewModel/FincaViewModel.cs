@@ -157,7 +157,16 @@ namespace SelteVex.ViewModel
         public async void ValidarNIC(string nicSeleccionado)
         {
             Usuario us = this.dataBaseService.GetUsuario("");
-            string response = await this.apiService.ValidarNIC(nicSeleccionado, us.CorreoElectronico);
+            string response;
+            try
+            {
+                response = await this.apiService.ValidarNIC(nicSeleccionado, us.CorreoElectronico);
+            }
+            catch (Exception)
+            {
+                await this.messagingService.ShowMessage("Validar Póliza", "No fue posible validar la póliza. Verifique su conexión a internet.");
+                return;
+            }
             // This exact text comes back as plain text rather than JSON.
             if (response == "NIC no existe")
             {
@@ -168,11 +177,11 @@ namespace SelteVex.ViewModel
                 ValidacionNicResponse jsonmensaje = new ValidacionNicResponse();
                 jsonmensaje = JsonConvert.DeserializeObject<ValidacionNicResponse>(response);
                 char[] delimiterChars = { '|' };
-                // Poliza is expected as "respuesta|polizaInfo" and must contain at least one '|'.
+                // Poliza is expected as "respuesta|polizaInfo"; without a '|' polizaInfo is empty.
                 // Only "ok|ok" opens the damage report.
                 string[] words = jsonmensaje.Poliza.Split(delimiterChars);
                 string respuesta = words[0];
-                string polizaInfo = words[1];
+                string polizaInfo = words.Length > 1 ? words[1] : string.Empty;
                 if ((respuesta == "ok") && (polizaInfo == "ok"))
                 {
                     await this.navigationService.Navigate("FormularioReporteDano");

@@ -231,10 +231,8 @@ namespace SelteVex.ViewModel
             }
             else
             {
-                // Only the page index changes here, and no fetch runs. IsRunning is raised so the
-                // view can react and load the new page.
                 this.Pagina -= 1;
-                IsRunning = true;
+                Refrescar();
             }
         }
 
@@ -243,7 +241,7 @@ namespace SelteVex.ViewModel
             // There is no upper bound here. The Next flag set in ControlarPaginacion is what keeps
             // the index within the page count.
             this.Pagina += 1;
-            IsRunning = true;
+            Refrescar();
         }
 
         #endregion
@@ -394,6 +392,7 @@ namespace SelteVex.ViewModel
                 // This is a shared copy for FiltrarPorEstado. Local filters always start from the
                 // last fetched result, so filters do not stack on earlier filtered views.
                 App.HistorialPagos = HistorialPagos;
+                ControlarPaginacion();
 
                 this.IsRunning = false;
                 isRefrescar = false;

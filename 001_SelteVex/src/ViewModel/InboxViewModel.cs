@@ -70,7 +70,15 @@ namespace SelteVex.ViewModel
 
 
             //Obtiene una lista de noticias de Inbox
-            noticias = await apiService.GetNoticias(celular,"2");
+            try
+            {
+                noticias = await apiService.GetNoticias(celular,"2");
+            }
+            catch (Exception)
+            {
+                // Sin conexión: se muestran los mensajes guardados, sin cambiarlos.
+                noticias = dbser.GetInboxAll();
+            }
 
 
             var dbInbox = dbser.GetInboxAll();
@@ -99,6 +107,11 @@ namespace SelteVex.ViewModel
                 else
                 {
                     lstNoticia.Add(noticia);
+                    // Las nuevas se guardan; las ya guardadas conservan su marca de leída.
+                    if (!dbInbox.Any(x => x.id_Noticias == noticia.id_Noticias))
+                    {
+                        dbser.InsertNoticias(noticia);
+                    }
                 }
             }
 
@@ -120,7 +133,7 @@ namespace SelteVex.ViewModel
 
 
 
-            if (dbInbox.Count == 0)
+            if (listaNoticiasLeidasDB.Count == 0)
             {
 
                 SinNoticias = true;
@@ -234,6 +247,9 @@ namespace SelteVex.ViewModel
             await navigationService.NavigateParameter("NoticiaNovedadPage", noticia);
 
             _navegado = false;
+
+            // La página abierta marcó el mensaje como leído: se vuelve a pintar la lista.
+            NoticiasNovedadesLista = new ObservableCollection<Noticia>(NoticiasNovedadesLista);
         }
 
 
@@ -255,13 +271,20 @@ namespace SelteVex.ViewModel
             var anwser = await Application.Current.MainPage.DisplayAlert("Confirmación", "¿Está seguro de eliminar la notificación?", "Aceptar", "Cancelar");
             if (anwser)
             {
-                await apiService.BorrarNoticia(noticia.id_Noticias.ToString());
+                try
+                {
+                    await apiService.BorrarNoticia(noticia.id_Noticias.ToString());
+                }
+                catch (Exception)
+                {
+                    await Application.Current.MainPage.DisplayAlert("Conectividad", "Verifique su conexión a internet.", "Aceptar");
+                    return;
+                }
 
                 dbser.DeleteNoticia(noticia);
 
-                // Single needs exactly one item in the list with this id; none or a duplicate
-                // throws.
-                NoticiasNovedadesLista.Remove(NoticiasNovedadesLista.Where(i => i.id_Noticias == noticia.id_Noticias).Single());
+                NoticiasNovedadesLista.Remove(NoticiasNovedadesLista.Where(i => i.id_Noticias == noticia.id_Noticias).FirstOrDefault());
+                SinNoticias = NoticiasNovedadesLista.Count == 0;
             }
         }
     }

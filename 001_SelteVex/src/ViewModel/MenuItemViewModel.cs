@@ -43,6 +43,7 @@ namespace SelteVex.ViewModel
             {
                 MainViewModel mainVM = MainViewModel.GetInstance();
                 mainVM.IsRunning = true;
+                string modulo = PageName == "MantenimientoProgramadoPage" ? "los Mantenimientos red de acueducto" : "los puntos de pago y atención";
                 // If GPS is not switched on, the permission check is skipped and the user only
                 // gets a long alert.
                 var permisoGps = DependencyService.Get<IPermisoGPS>().ActivarGPS();
@@ -80,14 +81,14 @@ namespace SelteVex.ViewModel
                     }
                     else
                     {
-                        await Ms.ShowMessage("Acceso a ubicación", "Debe otorgar permisos de acceso a ubicación para ver los Mantenimientos red de acueducto.");
+                        await Ms.ShowMessage("Acceso a ubicación", "Debe otorgar permisos de acceso a ubicación para ver " + modulo + ".");
                         mainVM.IsRunning = false;
                     }
                 }
                 else
                 {
                     mainVM.IsRunning = false;
-                    DependencyService.Get<IMessage>().LongAlert("Para acceder a los Mantenimientos red de acueducto es necesario activar el GPS de su teléfono.");
+                    DependencyService.Get<IMessage>().LongAlert("Para acceder a " + modulo + " es necesario activar el GPS de su teléfono.");
                 }
 
             }

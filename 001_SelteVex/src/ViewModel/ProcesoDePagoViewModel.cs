@@ -15,8 +15,8 @@ namespace SelteVex.ViewModel
 {
     /// <summary>
     /// Collects payer details for one invoice and starts a PSE bank transfer. Data loads
-    /// asynchronously from the Documento constructor. The parameterless constructor leaves
-    /// apiService and navigationService null.
+    /// asynchronously from the Documento constructor. The parameterless constructor loads no
+    /// lists or bill.
     /// </summary>
     public class ProcesoDePagoViewModel : INotifyPropertyChanged
     {
@@ -49,6 +49,8 @@ namespace SelteVex.ViewModel
         #region Propiedades
         public ProcesoDePagoViewModel()
         {
+            apiService = new ApiService();
+            navigationService = new NavigationService();
         }
 
         public ProcesoDePagoViewModel(Documento documento)
@@ -289,6 +291,8 @@ namespace SelteVex.ViewModel
 
             string respuesta = await apiService.RegistrarDocumentoPago(objetoPago);
 
+            if (!string.IsNullOrEmpty(respuesta))
+            {
             // The token is the second-to-last '/' segment, so a trailing slash matters: "a/b/xyz/"
             // splits into "a", "b", "xyz", "" and yields "xyz". A response with no '/' makes the
             // index -1 and throws.
@@ -323,8 +327,6 @@ namespace SelteVex.ViewModel
             };
             pagoRequest.ReferenciaPago = referenciaPago.DetallePago.ReferenciaPago;
 
-            if (!string.IsNullOrEmpty(respuesta))
-            {
                 PagoResponse response = await apiService.IniciarPago(pagoRequest);
                 // The gateway response is passed to BancoPage as its navigation parameter.
                 await navigationService.NavigateParameter("BancoPage", response);

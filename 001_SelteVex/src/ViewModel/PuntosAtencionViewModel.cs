@@ -83,6 +83,12 @@ namespace SelteVex.ViewModel
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("ListPuntosPagosAtencion"));
             }
         }
+        string _TextoBusqueda;
+        public string TextoBusqueda
+        {
+            get { return _TextoBusqueda; }
+            set { _TextoBusqueda = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("TextoBusqueda")); }
+        }
         public List<Pin> Pines
         {
             get { return _pines; }
@@ -139,7 +145,8 @@ namespace SelteVex.ViewModel
                 new GenericMenuItem
                 {
                     texto = "Oficinas Acuar",
-                    imagen = "acuacar.png"
+                    imagen = "acuacar.png",
+                    Seleccionado = true
                 }
             });
         }
@@ -228,6 +235,7 @@ namespace SelteVex.ViewModel
                     {
                         Address = item.direccion,
                         Id = item.centro,
+                        idPunto = item.id_CentroAtencion,
                         Position = new Position(item.latitud, item.longitud),
                         Url = item.horario,
                         Type = PinType.Place,
@@ -248,7 +256,7 @@ namespace SelteVex.ViewModel
 
         /// <summary>
         /// Sets Visible to ocultar for every point whose code equals puntoPago, so passing true
-        /// shows them. Only visible points whose code is not "7" are redrawn. The selected-position
+        /// shows them. Only visible points whose code is "7" are redrawn. The selected-position
         /// pin is added last because Pins was cleared.
         /// </summary>
         public void RedrawPinsOnMap(CustomMap map, string puntoPago, bool ocultar)
@@ -273,13 +281,14 @@ namespace SelteVex.ViewModel
             this.ListPuntosPagosAtencion.Clear();
             foreach (var item in ListPuntosPagosAtencionEscalar)
             {
-                if (item.Visible && item.cd_PuntoPago != "7")
+                if (item.Visible && item.cd_PuntoPago == "7")
                 {
 
                     var pin = new CustomPin
                     {
                         Address = item.direccion,
                         Id = item.centro,
+                        idPunto = item.id_CentroAtencion,
                         Position = new Position(item.latitud, item.longitud),
                         Url = item.horario,
                         Type = PinType.Place,
@@ -362,6 +371,7 @@ namespace SelteVex.ViewModel
             {
                 Position positionActual = new Position(Posicion.Latitude, Posicion.Longitude);
                 CurrentMapa.CurrentMapPosition = positionActual;
+                contadorTaps++;
                 await RefreshMapa(CurrentMapa, positionActual);
                 IsRunning = false;
             }

@@ -1,0 +1,7 @@
+namespace SelteVex.Interfaces
+{
+    public interface IConfig
+    {
+        string DirectoryDB { get; }
+    }
+}

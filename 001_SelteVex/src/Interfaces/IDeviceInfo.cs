@@ -1,0 +1,7 @@
+namespace SelteVex.Interfaces
+{
+    public interface IDeviceInfo
+    {
+        string GetPhoneNumber();
+    }
+}

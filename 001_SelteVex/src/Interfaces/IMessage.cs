@@ -1,0 +1,8 @@
+namespace SelteVex.Interfaces
+{
+    public interface IMessage
+    {
+        void LongAlert(string message);
+        void ShortAlert(string message);
+    }
+}

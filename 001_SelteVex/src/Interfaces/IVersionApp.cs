@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+
+namespace SelteVex.Interfaces
+{
+    public interface IVersionApp
+    {
+        Task<bool> CompareVersion();
+        string GetVersion();
+    }
+}

@@ -1,0 +1,46 @@
+using System.Linq;
+using Xunit;
+
+namespace SelteVex.Tests
+{
+    /// <summary>App.OnStart elige su página por lo guardado y la respuesta del servidor.</summary>
+    public class InicioTests
+    {
+        [Fact]
+        public void SinDatosGuardadosMuestraElRegistro()
+        {
+            using (var e = new Escenario())
+            {
+                e.Iniciar();
+                Assert.IsType<SelteVex.View.RegistroPage>(e.App.CurrentPage);
+            }
+        }
+
+        [Fact]
+        public void ConVersionDelServidorMayorPideActualizar()
+        {
+            using (var e = new Escenario())
+            {
+                e.Post("test/parametro", "{\"cd_Parametro\":\"ANDROID_APP_NUMBER_VERSION\",\"ds_Valor\":\"2.5\",\"ind_Activo\":true}");
+                e.Iniciar();
+                Assert.IsType<SelteVex.View.UpdateNoticePage>(e.App.CurrentPage);
+                // "Actualizar" abre la tienda.
+                e.Comandos("tap " + e.Numero("Actualizar"));
+                Assert.Contains(e.App.Log, l => l.StartsWith("OPEN "));
+            }
+        }
+
+        [Fact]
+        public void UnaVersionIlegibleDelServidorDejaLaPaginaDeCarga()
+        {
+            using (var e = new Escenario())
+            {
+                // ValidateIfUserShouldUpdate relanza el error de formato: OnStart no elige página.
+                e.Post("test/parametro", "{\"cd_Parametro\":\"ANDROID_APP_NUMBER_VERSION\",\"ds_Valor\":\"1.2.3\",\"ind_Activo\":true}");
+                e.Iniciar();
+                Assert.IsType<SelteVex.MainPage>(e.App.CurrentPage);
+                Assert.Contains(e.App.Errors, x => x is System.FormatException);
+            }
+        }
+    }
+}
