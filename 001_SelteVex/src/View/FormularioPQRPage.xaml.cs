@@ -265,7 +265,7 @@ namespace SelteVex.View
 
         protected override void OnDisappearing()
         {
-            if (Navigation.NavigationStack.Last() == this)
+            if (Navigation.NavigationStack.LastOrDefault() == this)
             {
                 _canClose = true;
             }

@@ -108,7 +108,8 @@ namespace SelteVex.View
 
         protected override void OnDisappearing()
         {
-            if (Navigation.NavigationStack.Last() == this)
+            // An empty stack means the page was already taken off it: it is closing too.
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

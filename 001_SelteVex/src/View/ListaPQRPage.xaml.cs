@@ -76,7 +76,7 @@ namespace SelteVex.View
         {
             // Only when this page is still on top of the stack is it marked closable; if it was
             // already popped, the flag stays as it was.
-            if (Navigation.NavigationStack.Last() == this)
+            if (Navigation.NavigationStack.LastOrDefault() == this)
             {
                 _canClose = true;
             }

@@ -62,8 +62,9 @@ namespace SelteVex.View
 
         protected override void OnDisappearing()
         {
-            // _canClose is set only while this page is still on top of the navigation stack.
-            if (Navigation.NavigationStack.Last() == this)
+            // _canClose is set while this page is still on top of the navigation stack, or already
+            // off it (empty stack) once popped.
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
                 _canClose = true;
 
             base.OnDisappearing();

@@ -48,8 +48,8 @@ namespace SelteVex.View
         protected override void OnDisappearing()
         {
             var navigationStack = Navigation.NavigationStack;
-            // Last() throws on an empty navigation stack.
-            if(navigationStack.Last() == this)
+            // An empty stack means the page was already popped off it.
+            if((navigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

@@ -105,7 +105,7 @@ namespace SelteVex.ViewModel
 
         private void DatosDelUsuario()
         {
-            Nombre = ((App.Nombre ?? string.Empty) + " " + (App.Apellidos ?? string.Empty)).Trim();
+            Nombre = string.Join(" ", new[] { App.Nombre, App.Apellidos }.Where(n => !string.IsNullOrWhiteSpace(n)).Select(n => n.Trim()));
             Correo = App.CorreoElectronico;
         }
 

@@ -32,7 +32,6 @@ namespace SelteVex.ViewModel
         }
 
         MessagingService messagingService;
-        DataBaseService dataBaseService;
         ApiService apiService;
 
         public event PropertyChangedEventHandler PropertyChanged;
@@ -118,7 +117,6 @@ namespace SelteVex.ViewModel
         private RegistroViewModel()
         {
             messagingService = new MessagingService();
-            dataBaseService = new DataBaseService();
             apiService = new ApiService();
             CargarTiposDocumento();
         }
@@ -212,6 +210,7 @@ namespace SelteVex.ViewModel
             App.IdUsuarioDnn = UsuarioLocal.IdUsuarioDnn;
 
             // Un solo usuario en el teléfono: un registro nuevo reemplaza los datos del anterior.
+            var dataBaseService = new DataBaseService();
             var anterior = dataBaseService.GetUsuario();
             if (anterior.Id != 0)
             {
