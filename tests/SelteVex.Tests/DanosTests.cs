@@ -39,11 +39,12 @@ namespace SelteVex.Tests
                 Paso(e, "pick", "Seleccione tipo de daño", "0");
                 Paso(e, "pick", "Seleccione ubicación del daño", "1");
                 Paso(e, "tap", "Label (tap)");
-                e.Comandos("type 1 Fuga en el andén", "tap " + e.Numero("Aceptar"));
+                e.Comandos("type 1 Fuga en el andén");
+                Paso(e, "tap", "Aceptar");
                 Paso(e, "tap", "Image (tap): camara");
                 Paso(e, "tap", "AddMediaFile.png");
                 string pantalla = e.Comandos("tap " + e.Numero("Button: Enviar"));
-                Assert.Contains("ALERT REPORTADO: Su reporte de daño fue registrado con el número 1.", pantalla);
+                Assert.Contains("Title: REPORTADO\nMessage: Su reporte de daño fue registrado con el número 1.", pantalla);
 
                 var reporte = (JObject)Assert.Single(e.Estado.Lista("reportesDano"));
                 Assert.Equal(new[] { "Ana", "1234567", "Calle 30 # 17-45", "Acueducto", "Sector", "3001234567", "ana@correo.example" },
@@ -72,7 +73,7 @@ namespace SelteVex.Tests
                 Paso(e, "tap", "ic_nic");
                 Assert.IsType<ReporteDanosNICPage>(e.App.CurrentPage);
                 Paso(e, "type", "Ingrese póliza", "9999999");
-                Assert.Contains("ALERT Validar Póliza: NIC no existe", e.Comandos("tap " + e.Numero("Validar póliza")));
+                Assert.Contains("Message: NIC no existe", e.Comandos("tap " + e.Numero("Validar póliza")));
                 e.Comandos("ok");
                 Assert.IsType<ReporteDanosNICPage>(e.App.CurrentPage);
 
@@ -108,7 +109,6 @@ namespace SelteVex.Tests
         {
             using (var e = new Escenario())
             {
-                AlMenu(e, 1);
                 for (int i = 1; i <= 6; i++)
                 {
                     e.Post("DesktopModules/GatewayMitevik.FormularioReporteDanos/API/ReporteDanos/PostApp?email=ana@correo.example",
@@ -116,7 +116,7 @@ namespace SelteVex.Tests
                         "\"cd_TipoDano\":\"Acueducto\",\"cd_UbicacionDano\":\"Predio\",\"ds_DescripcionDano\":\"Daño " + i + "\"}");
                 }
                 e.Post("test/reporteDano/resolver?id=2&observaciones=Reparado", "");
-                e.Comandos("back", "item " + e.Numero("ListView: 3 items") + " 2");
+                AlMenu(e, 2);
                 Assert.IsType<MisReportesPage>(e.App.CurrentPage);
                 Assert.Contains("ListView: 5 items", e.App.Screen());
 

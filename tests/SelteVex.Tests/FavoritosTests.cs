@@ -96,7 +96,8 @@ namespace SelteVex.Tests
                 e.Comandos("tap " + e.Numero("add_tool.png"));
                 e.Comandos("type " + e.Numero("Póliza") + " abc", "tap " + e.Numero("Aceptar"));
                 Assert.Contains("El campo póliza no puede estar vacío", e.App.Screen());
-                e.Comandos("ok", "tap " + e.Numero("Cancelar"));
+                e.Comandos("ok");
+                e.Comandos("tap " + e.Numero("Cancelar"));
 
                 Agregar(e, "Casa", "2345678");
                 Assert.IsType<TusDatosPage>(e.App.CurrentPage);

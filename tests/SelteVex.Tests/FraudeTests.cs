@@ -44,8 +44,13 @@ namespace SelteVex.Tests
             escucha.Stop();
             string datos = Path.Combine(Path.GetTempPath(), "azurite-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(datos);
-            var proceso = Process.Start(new ProcessStartInfo(programa,
-                $"--blobHost 127.0.0.1 --blobPort {puerto} --location {datos} --skipApiVersionCheck --silent") { UseShellExecute = false });
+            // Un vigilante termina azurite cuando termina este proceso, aunque lo terminen sin avisar.
+            string comando = $"'{programa}' --blobHost 127.0.0.1 --blobPort {puerto} --location '{datos}' --skipApiVersionCheck --silent & a=$!; " +
+                $"while kill -0 {Environment.ProcessId} 2>/dev/null && kill -0 $a 2>/dev/null; do sleep 1; done; kill $a";
+            var inicio = new ProcessStartInfo("bash") { UseShellExecute = false };
+            inicio.ArgumentList.Add("-c");
+            inicio.ArgumentList.Add(comando);
+            var proceso = Process.Start(inicio);
             AppDomain.CurrentDomain.ProcessExit += (s, a) => { try { proceso.Kill(true); } catch (InvalidOperationException) { } };
             for (int intento = 0; ; intento++)
             {
@@ -106,8 +111,10 @@ namespace SelteVex.Tests
             e.Comandos("type " + e.Numero("Digite nombre") + " Juan Pérez Díaz", "type " + e.Numero("Digite teléfono") + " 3001112233");
             if (correo != null)
                 e.Comandos("type " + e.Numero("Digite correo") + " " + correo);
-            e.Comandos("tap " + e.Numero("Label (tap)"), "type 1 Conexión ilegal frente a la casa 12", "tap " + e.Numero("Aceptar"));
-            e.Comandos("tap " + e.Numero("mitevikgps.png"), "tap 1 10.3925 -75.4801", "tap " + e.Numero("Guardar ubicación"));
+            e.Comandos("tap " + e.Numero("Label (tap)"), "type 1 Conexión ilegal frente a la casa 12");
+            e.Comandos("tap " + e.Numero("Aceptar"));
+            e.Comandos("tap " + e.Numero("mitevikgps.png"), "tap 1 10.3925 -75.4801");
+            e.Comandos("tap " + e.Numero("Guardar ubicación"));
         }
 
         [Fact]
@@ -119,7 +126,8 @@ namespace SelteVex.Tests
                 e.Comandos("tap " + e.Numero("mitevikgps.png"));
                 Assert.IsType<MapaUbicacionPage>(e.App.CurrentPage);
                 Assert.Contains("Debe seleccionar una ubicación válida en el mapa.", e.Comandos("tap " + e.Numero("Guardar ubicación")));
-                e.Comandos("ok", "tap 1 10.3925 -75.4801", "tap " + e.Numero("Guardar ubicación"));
+                e.Comandos("ok", "tap 1 10.3925 -75.4801");
+                e.Comandos("tap " + e.Numero("Guardar ubicación"));
                 Assert.IsType<DenunciaFraudePage>(e.App.CurrentPage);
                 Assert.Equal((10.3925, -75.4801), (Vm.Latitud, Vm.Longitud));
                 Assert.Contains("Entry \"Seleccione del mapa\": 10.3925, -75.4801", e.App.Screen());
@@ -156,7 +164,7 @@ namespace SelteVex.Tests
                 Adjuntar(e, "foto", true);
                 Adjuntar(e, "foto", false);
                 Adjuntar(e, "video", false);
-                Assert.Contains("registrada con el número 1", e.Comandos("tap " + e.Numero("Button: Enviar")));
+                Assert.Contains("Message: Su denuncia fue registrada con el número 1.", e.Comandos("tap " + e.Numero("Button: Enviar")));
 
                 var denuncia = (JObject)Assert.Single(e.Estado.Lista("denunciasFraude"));
                 Assert.Equal(new[] { "Juan", "Pérez Díaz", "juan@correo.example", "ana@correo.example" },

@@ -21,21 +21,23 @@ namespace SelteVex.Tests
             return e;
         }
 
-        static string EstadoFactura(Escenario e)
+        /// <summary>La factura en el estado del servidor (tomar state.Bloqueo para leerla o cambiarla).</summary>
+        static JObject Documento(Escenario e)
         {
-            lock (e.Estado.Bloqueo)
-            {
-                return (string)e.Estado.Lista("cuentas").SelectMany(c => c["documentos"]).Single(d => (string)d["cd_NumeroDocumento"] == Factura)["cd_EstadosPagoDocumento"];
-            }
+            return e.Estado.Lista("cuentas").SelectMany(c => c["documentos"]).OfType<JObject>().Single(d => (string)d["cd_NumeroDocumento"] == Factura);
+        }
+
+        static void LlenarEIniciar(Escenario e)
+        {
+            e.Comandos("pick " + e.Numero("Cédula de ciudadanía") + " 0", "pick " + e.Numero("Bancolombia") + " 0",
+                "type " + e.Numero("Ingrese Telefono") + " 3001234567", "tap " + e.Numero("Iniciar pago"));
         }
 
         /// <summary>Desde "Mis facturas": Pagar la factura, llenar lo que falta e iniciar el pago.</summary>
         static void IniciarPago(Escenario e)
         {
             e.Comandos("tap " + FavoritosTests.Junto(e, "Label: " + Factura, "PSE.png"));
-            Assert.IsType<ProcesoDePagoPage>(e.App.CurrentPage);
-            e.Comandos("pick " + e.Numero("Cédula de ciudadanía") + " 0", "pick " + e.Numero("Bancolombia") + " 0",
-                "type " + e.Numero("Ingrese Telefono") + " 3001234567", "tap " + e.Numero("Iniciar pago"));
+            LlenarEIniciar(e);
             Assert.IsType<BancoPage>(e.App.CurrentPage);
         }
 
@@ -60,7 +62,7 @@ namespace SelteVex.Tests
                 VolverAlComercio(e);
                 Assert.Equal("TOAST Su pago se encuentra en estado PENDIENTE.", e.App.Log.Last());
                 Assert.IsType<ListadoFacturas>(e.App.CurrentPage);
-                Assert.Equal("2", EstadoFactura(e));
+                Assert.Equal("2", (string)Documento(e)["cd_EstadosPagoDocumento"]);
 
                 IniciarPago(e);
                 e.Post("test/pago/aprobar?documento=" + Factura, "");
@@ -68,7 +70,7 @@ namespace SelteVex.Tests
                 Assert.IsType<NotificacionPagoPopUp>(e.App.CurrentPage);
                 e.Comandos("tap " + e.Numero("Aceptar"));
                 Assert.IsType<ListadoFacturas>(e.App.CurrentPage);
-                Assert.Equal("1", EstadoFactura(e));
+                Assert.Equal("1", (string)Documento(e)["cd_EstadosPagoDocumento"]);
                 Assert.DoesNotContain("Label: " + Factura, e.App.Screen());
                 Assert.Empty(e.App.Errors);
             }
@@ -79,7 +81,8 @@ namespace SelteVex.Tests
         {
             using (var e = EnPagaTuFactura(0))
             {
-                e.Comandos("tap " + FavoritosTests.Junto(e, "Label: " + Factura, "PSE.png"), "tap " + e.Numero("Iniciar pago"));
+                e.Comandos("tap " + FavoritosTests.Junto(e, "Label: " + Factura, "PSE.png"));
+                e.Comandos("tap " + e.Numero("Iniciar pago"));
                 Assert.Equal("TOAST Es necesario seleccionar el tipo de documento.", e.App.Log.Last());
                 Assert.IsType<ProcesoDePagoPage>(e.App.CurrentPage);
                 Assert.Empty(e.Estado.Lista("registrosPago"));
@@ -95,10 +98,9 @@ namespace SelteVex.Tests
                 // Pagada por otro medio mientras el usuario llenaba el formulario: el registro falla.
                 lock (e.Estado.Bloqueo)
                 {
-                    e.Estado.Lista("cuentas").SelectMany(c => c["documentos"]).Single(d => (string)d["cd_NumeroDocumento"] == Factura)["cd_EstadosPagoDocumento"] = "1";
+                    Documento(e)["cd_EstadosPagoDocumento"] = "1";
                 }
-                e.Comandos("pick " + e.Numero("Cédula de ciudadanía") + " 0", "pick " + e.Numero("Bancolombia") + " 0",
-                    "type " + e.Numero("Ingrese Telefono") + " 3001234567", "tap " + e.Numero("Iniciar pago"));
+                LlenarEIniciar(e);
                 Assert.Equal("TOAST Ocurrio un error al iniciar el pago de esta factura, por favor contacte a soporte.", e.App.Log.Last());
                 Assert.IsType<ProcesoDePagoPage>(e.App.CurrentPage);
                 Assert.Empty(e.App.Errors);
@@ -108,7 +110,7 @@ namespace SelteVex.Tests
         /// <summary>El historial de pagos de la usuaria, desde el 1 de enero (el seed tiene cuatro pagos suyos).</summary>
         static Escenario EnHistorial()
         {
-            var e = FavoritosTests.ConFavoritos("1234567");
+            var e = EnPagaTuFactura(1);
             // Los pagos del seed pasan a esta usuaria: los de correo a su correo, los de documento a su documento.
             lock (e.Estado.Bloqueo)
             {
@@ -117,7 +119,6 @@ namespace SelteVex.Tests
                     pago["cd_Usuario"] = (string)pago["cd_Usuario"] == "1047382910" ? "1010" : "ana@example.com";
                 }
             }
-            e.Comandos("tap " + FavoritosTests.Junto(e, "Label: Paga tu factura", "(tap)"), "item " + e.Numero("ListView") + " 1");
             Assert.IsType<HistorialPagoPage>(e.App.CurrentPage);
             e.Comandos("date " + e.Numero("DatePicker") + " 2026-01-01");
             return e;

@@ -503,7 +503,7 @@ namespace SelteVex.Services
                     try
                     {
                         App.ContadorMenuHamburguesa += 1;
-                        await App.Navigator.PushAsync(new PuntosPagoYAtencionMenuPage());
+                        await App.Navigator.PushAsync(new PuntosPagoYAtencionPage());
 
                     }
                     catch (Exception ex)

@@ -53,16 +53,20 @@ namespace SelteVex.ViewModel
 
         public AhorroEnergiaViewModel(ObservableCollection<ConsejoAhorro> consejos) : this()
         {
-            ConsejosAhorro = consejos;
-            if (consejos == null || consejos.Count == 0)
-                CargarConsejos();
+            ConsejosAhorro = consejos ?? new ObservableCollection<ConsejoAhorro>();
+            if (ConsejosAhorro.Count == 0)
+                CargarConsejos(ConsejosAhorro);
         }
 
-        private async void CargarConsejos()
+        /// <summary>
+        /// Llena la misma colección que la página vuelve a asignar tras crear este view model.
+        /// </summary>
+        private async void CargarConsejos(ObservableCollection<ConsejoAhorro> consejos)
         {
             IsRunning = true;
-            ConsejosAhorro = new ObservableCollection<ConsejoAhorro>(await apiService.GetConsejosAhorro());
-            SinRegistros = ConsejosAhorro.Count == 0;
+            foreach (var consejo in await apiService.GetConsejosAhorro())
+                consejos.Add(consejo);
+            SinRegistros = consejos.Count == 0;
             IsRunning = false;
         }
 

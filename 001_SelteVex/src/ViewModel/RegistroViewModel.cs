@@ -199,6 +199,8 @@ namespace SelteVex.ViewModel
                 return null;
             }
 
+            // RegistroPage deja un espacio delante de los apellidos (lo usa para ContactName).
+            UsuarioLocal.ApellidoUsuario = UsuarioLocal.ApellidoUsuario?.Trim();
             App.CodigoSecondStep = response.Pin;
             App.NIC = NIC;
             App.NumeroCelular = UsuarioLocal.NumeroCelular.ToString();

@@ -150,7 +150,7 @@ namespace SelteVex.ViewModel
         /// <summary>
         /// Datos del usuario y sus pólizas favoritas del servicio; también actualiza App.ListaFavoritos.
         /// </summary>
-        public async Task InicializarLista()
+        public async void InicializarLista()
         {
             Nombre = (App.Nombre + " " + App.Apellidos).Trim();
             Celular = App.NumeroCelular;
@@ -183,6 +183,7 @@ namespace SelteVex.ViewModel
         /// </summary>
         public async Task SaveNewFavorite(string alias, string nic)
         {
+            bool agregada = false;
             BtnAddFavoriteIsEnabled = false;
             IsRunning = true;
             try
@@ -214,7 +215,7 @@ namespace SelteVex.ViewModel
                         alias = string.IsNullOrWhiteSpace(alias) ? "SIN ALIAS" : alias
                     });
                     DependencyService.Get<IMessage>().ShortAlert("Se ha agregado la póliza " + nic + ".");
-                    await InicializarLista();
+                    agregada = true;
                 }
             }
             catch (Exception)
@@ -223,6 +224,10 @@ namespace SelteVex.ViewModel
             }
             IsRunning = false;
             BtnAddFavoriteIsEnabled = true;
+            if (agregada)
+            {
+                InicializarLista();
+            }
         }
 
         /// <summary>
@@ -263,7 +268,7 @@ namespace SelteVex.ViewModel
             {
                 await messagingService.ShowMessage("Error", "No fue posible eliminar las pólizas.");
             }
-            await InicializarLista();
+            InicializarLista();
         }
 
         private async void TapEditAlias(ResponseFavorites favorito)
@@ -299,7 +304,7 @@ namespace SelteVex.ViewModel
                 }
                 DependencyService.Get<IMessage>().ShortAlert("Se ha actualizado el alias correctamente.");
                 await PopupNavigation.Instance.PopAsync(true);
-                await InicializarLista();
+                InicializarLista();
             }
             catch (Exception)
             {

@@ -285,7 +285,13 @@ namespace SelteVex.Server.Areas
                     transaccion["id_EstadoPago"] = 6;
                     foreach (var numero in Registro(state, "uid_Token", (string)transaccion["uid_Token"])["documentos"])
                     {
-                        Documento(state, numero.ToString())["cd_EstadosPagoDocumento"] = "1";
+                        var documento = Documento(state, numero.ToString());
+                        documento["cd_EstadosPagoDocumento"] = "1";
+                        // Una cuenta agrupada (Facturas) paga también los documentos que agrupa.
+                        foreach (var agrupado in documento["documentosAgrupados"] as JArray ?? new JArray())
+                        {
+                            Documento(state, agrupado.ToString())["cd_EstadosPagoDocumento"] = "1";
+                        }
                     }
                     return ServerApp.Json(true);
                 }
