@@ -70,7 +70,7 @@ namespace SelteVex.Tests
                 var vm = MisFacturas(e);
                 e.Comandos("tap " + e.Numero("Selec. Póliza"));
                 Assert.IsType<SeleccionarPolizaPage>(e.App.CurrentPage);
-                e.Comandos("type " + e.Numero("SearchBar") + " 2345");
+                e.Comandos("type " + e.Numero("SearchBar") + " 5678");
                 e.Comandos("toggle " + Junto(e, "2345678 Deuda", "Switch"));
                 e.Comandos("tap " + e.Numero("Aceptar"));
 
