@@ -55,17 +55,5 @@ namespace SelteVex.Headless
         {
             return decimal.TryParse(version, NumberStyles.Number, CultureInfo.InvariantCulture, out var n) ? n : (decimal?)null;
         }
-
-        /// <summary>The blob endpoint of a connection string (BlobEndpoint=...), or null.</summary>
-        public static string BlobEndpoint(string conexion)
-        {
-            foreach (var parte in conexion.Split(';'))
-            {
-                var igual = parte.IndexOf('=');
-                if (igual > 0 && parte.Substring(0, igual).Trim().Equals("BlobEndpoint", StringComparison.OrdinalIgnoreCase))
-                    return parte.Substring(igual + 1).Trim();
-            }
-            return null;
-        }
     }
 }

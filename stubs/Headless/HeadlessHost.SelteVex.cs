@@ -33,9 +33,8 @@ namespace SelteVex.Headless
             AppConfiguration.ApiHostPayRunWay = serverUrl;
             var azure = Ajustes.Azure;
             AppConfiguration.AZURE_STORAGE_CONNECTIONSTRING = azure;
-            var blobs = Ajustes.BlobEndpoint(azure);
-            if (blobs != null)
-                AppConfiguration.UrlContainerPuntosPagoAtencion = blobs.TrimEnd('/') + "/centroatencion/";
+            // The server stand-in serves the service points' photos.
+            AppConfiguration.UrlContainerPuntosPagoAtencion = serverUrl + "centroatencion/";
 
             return Start(() =>
             {

@@ -49,7 +49,7 @@ namespace SelteVex.View
         {
             // Clear the cached reference only when this page is still on top of the stack, so
             // pushing another page over it keeps the cache.
-            if (this.Navigation.NavigationStack.LastOrDefault() == this)
+            if ((this.Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 MainPageSingleton.GetInstance()._BoletinesPrensaPage = null;
             }

@@ -265,7 +265,7 @@ namespace SelteVex.View
 
         protected override void OnDisappearing()
         {
-            if (Navigation.NavigationStack.LastOrDefault() == this)
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

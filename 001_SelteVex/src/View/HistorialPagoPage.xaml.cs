@@ -130,7 +130,7 @@ namespace SelteVex.View
         {
             // _canClose is set only when this page is still on top of the navigation stack as it
             // disappears.
-            if (Navigation.NavigationStack.Last() == this)
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

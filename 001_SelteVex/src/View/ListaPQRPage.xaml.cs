@@ -74,9 +74,8 @@ namespace SelteVex.View
 
 		protected override void OnDisappearing()
         {
-            // Only when this page is still on top of the stack is it marked closable; if it was
-            // already popped, the flag stays as it was.
-            if (Navigation.NavigationStack.LastOrDefault() == this)
+            // Marked closable when it is on top of the stack as it disappears or has just been popped.
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

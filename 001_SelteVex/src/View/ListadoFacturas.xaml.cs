@@ -229,7 +229,7 @@ namespace SelteVex.View
         {
                     // The app-wide bill selection and policy filter are reset only when this page
                     // is still the top of the navigation stack.
-                    if (Navigation.NavigationStack.Last() == this)
+                    if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
                     {
                         _canClose = true;
                         App.ListaFavoritos2.Clear();

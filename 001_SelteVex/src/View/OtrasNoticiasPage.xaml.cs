@@ -49,7 +49,7 @@ namespace SelteVex.View
         {
             // Clears the shared reference only while this page is still last on the stack; when
             // another page is pushed over it, the reference is kept.
-            if (this.Navigation.NavigationStack.LastOrDefault() == this)
+            if ((this.Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 MainPageSingleton.GetInstance()._OtrasNoticiasPage = null;
             }

@@ -179,7 +179,7 @@ namespace SelteVex.View
         {
             // Marked closable only while this page is still on top of the stack, not when another
             // page is pushed over it.
-            if (Navigation.NavigationStack.Last() == this)
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

@@ -280,7 +280,7 @@ namespace SelteVex.View
         {
             // Marks the page closable only when it is still the top of the navigation stack as it
             // disappears.
-            if (Navigation.NavigationStack.Last() == this)
+            if ((Navigation.NavigationStack.LastOrDefault() ?? this) == this)
             {
                 _canClose = true;
             }

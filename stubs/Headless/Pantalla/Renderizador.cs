@@ -50,6 +50,7 @@ namespace SelteVex.Headless.Pantalla
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => Abrir(new Dialogo(p, a)));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => Abrir(new Dialogo(p, a)));
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (p, a) => Abrir(new Dialogo(p, a)));
+            Stormlion.PhotoBrowser.PhotoBrowser.Mostrar += host.Imprimir;
         }
 
         public void Desuscribir()
@@ -57,6 +58,7 @@ namespace SelteVex.Headless.Pantalla
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             MessagingCenter.Unsubscribe<Page, PromptArguments>(this, Page.PromptSignalName);
+            Stormlion.PhotoBrowser.PhotoBrowser.Mostrar -= host.Imprimir;
         }
 
         void Abrir(Dialogo dialogo)

@@ -103,7 +103,7 @@ namespace SelteVex.Headless.Plataforma
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException("The text renderer keeps no image cache.");
+            return new AlmacenAislado();
         }
 
         public void OpenUriAction(Uri uri)

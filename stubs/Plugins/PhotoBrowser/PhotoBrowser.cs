@@ -5,14 +5,21 @@ using System.Linq;
 
 namespace Stormlion.PhotoBrowser
 {
-    /// <summary>The full-screen photo viewer: on the text screen, one line "PHOTOS url ...".</summary>
+    /// <summary>The full-screen photo viewer: the host's screen shows it (the text renderer prints "PHOTOS url ...").</summary>
     public class PhotoBrowser
     {
+        /// <summary>The host's screen; without one, the line goes to the console.</summary>
+        public static event Action<string> Mostrar;
+
         public List<Photo> Photos { get; set; }
 
         public void Show()
         {
-            Console.Out.WriteLine("PHOTOS " + string.Join(" ", (Photos ?? new List<Photo>()).Select(p => p.URL)));
+            string linea = "PHOTOS " + string.Join(" ", (Photos ?? new List<Photo>()).Select(p => p.URL));
+            if (Mostrar != null)
+                Mostrar(linea);
+            else
+                Console.Out.WriteLine(linea);
         }
     }
 }
