@@ -10,9 +10,9 @@ namespace SelteVex.Helpers
         }
 
         /// <summary>
-        /// Body is obj as JSON text, sent as UTF-8 under the application/xml media type.
+        /// Body is obj.ToJson() text, sent as UTF-8 under the application/xml media type.
         /// </summary>
-        public XmlContent(object obj) : this(Newtonsoft.Json.JsonConvert.SerializeObject(obj), "application/xml")
+        public XmlContent(object obj) : this(obj.ToJson(), "application/xml")
         {
         }
     }
