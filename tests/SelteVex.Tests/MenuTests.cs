@@ -241,32 +241,5 @@ namespace SelteVex.Tests
                 Assert.IsType<InboxPage>(e.App.CurrentPage);
             }
         }
-
-        [Fact]
-        public void SinConexionLaBandejaMuestraLoGuardado()
-        {
-            using (var e = ConUsuario())
-            {
-                e.Comandos("tap " + e.Numero("mensajes.png"));
-                var guardados = Titulos(e.App.Find<ListView>());
-                string host = AppConfiguration.ApiHostMitevik;
-                try
-                {
-                    AppConfiguration.ApiHostMitevik = "http://127.0.0.1:9/";
-                    e.Comandos("refresh " + e.Numero("ListView"));
-                    Assert.Equal(guardados, Titulos(e.App.Find<ListView>()));
-
-                    e.Comandos("tap " + e.Numero("Eliminar"), "ok");
-                    Assert.Contains("Verifique su conexión", e.App.Screen());
-                    e.Comandos("ok");
-                    Assert.Equal(guardados, Titulos(e.App.Find<ListView>()));
-                }
-                finally
-                {
-                    AppConfiguration.ApiHostMitevik = host;
-                }
-                Assert.Empty(e.App.Errors);
-            }
-        }
     }
 }

@@ -89,17 +89,7 @@ namespace SelteVex.View
                 return;
             }
 
-            List<ResponseFavorites> responseFavorites;
-            try
-            {
-                responseFavorites = await apiService.GetFavoritos(App.CorreoElectronico, App.IdUsuarioDnn);
-            }
-            catch (Exception)
-            {
-                // Sin conexión se conservan los favoritos que ya había.
-                App.ListaFavoritos = App.ListaFavoritos ?? new ObservableCollection<ResponseFavorites>();
-                return;
-            }
+            List<ResponseFavorites> responseFavorites = await apiService.GetFavoritos(App.CorreoElectronico, App.IdUsuarioDnn);
 
             ObservableCollection<ResponseFavorites> lista = new ObservableCollection<ResponseFavorites>();
 

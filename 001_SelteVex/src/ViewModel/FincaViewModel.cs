@@ -157,16 +157,7 @@ namespace SelteVex.ViewModel
         public async void ValidarNIC(string nicSeleccionado)
         {
             Usuario us = this.dataBaseService.GetUsuario("");
-            string response;
-            try
-            {
-                response = await this.apiService.ValidarNIC(nicSeleccionado, us.CorreoElectronico);
-            }
-            catch (Exception)
-            {
-                await this.messagingService.ShowMessage("Validar Póliza", "No fue posible validar la póliza. Verifique su conexión a internet.");
-                return;
-            }
+            string response = await this.apiService.ValidarNIC(nicSeleccionado, us.CorreoElectronico);
             // This exact text comes back as plain text rather than JSON.
             if (response == "NIC no existe")
             {

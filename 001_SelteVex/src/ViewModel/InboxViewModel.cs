@@ -70,15 +70,7 @@ namespace SelteVex.ViewModel
 
 
             //Obtiene una lista de noticias de Inbox
-            try
-            {
-                noticias = await apiService.GetNoticias(celular,"2");
-            }
-            catch (Exception)
-            {
-                // Sin conexión: se muestran los mensajes guardados, sin cambiarlos.
-                noticias = dbser.GetInboxAll();
-            }
+            noticias = await apiService.GetNoticias(celular,"2");
 
 
             var dbInbox = dbser.GetInboxAll();
@@ -271,15 +263,7 @@ namespace SelteVex.ViewModel
             var anwser = await Application.Current.MainPage.DisplayAlert("Confirmación", "¿Está seguro de eliminar la notificación?", "Aceptar", "Cancelar");
             if (anwser)
             {
-                try
-                {
-                    await apiService.BorrarNoticia(noticia.id_Noticias.ToString());
-                }
-                catch (Exception)
-                {
-                    await Application.Current.MainPage.DisplayAlert("Conectividad", "Verifique su conexión a internet.", "Aceptar");
-                    return;
-                }
+                await apiService.BorrarNoticia(noticia.id_Noticias.ToString());
 
                 dbser.DeleteNoticia(noticia);
 
