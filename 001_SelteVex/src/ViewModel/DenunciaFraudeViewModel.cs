@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
-using Plugin.Connectivity;
 using Rg.Plugins.Popup.Pages;
 using SelteVex.Model;
 using SelteVex.View;
@@ -85,23 +84,10 @@ namespace SelteVex.ViewModel
         /// </summary>
         private async void RegistrarFraude()
         {
-            string faltante = CampoFaltante();
-            if (faltante != null)
+            string mensaje = null;
+            bool enviado = await Enviar("Denuncia de fraudes", CampoFaltante(), AppConfiguration.AZURE_STORAGE_BLOB_CONTAINER_DENUNCIAS,
+                "No fue posible enviar la denuncia. Intente de nuevo.", async anexos =>
             {
-                await messagingService.ShowMessage("Denuncia de fraudes", faltante);
-                return;
-            }
-            if (!CrossConnectivity.Current.IsConnected)
-            {
-                await messagingService.ShowMessage("Conectividad", "Verifique su conexión a internet.");
-                return;
-            }
-
-            IsRunning = true;
-            string mensaje;
-            try
-            {
-                var anexos = await SubirAdjuntos(AppConfiguration.AZURE_STORAGE_BLOB_CONTAINER_DENUNCIAS);
                 var nombre = PartirNombre(Nombre);
                 var denuncia = new DenunciaFraude
                 {
@@ -116,23 +102,12 @@ namespace SelteVex.ViewModel
                     Adjunto = anexos.ToArray()
                 };
                 mensaje = await apiService.RegistrarDenunciaFraude(denuncia, App.CorreoElectronico);
-            }
-            catch (InvalidOperationException ex)
+            });
+            if (enviado)
             {
-                IsRunning = false;
-                await messagingService.ShowMessage("Denuncia de fraudes", ex.Message);
-                return;
+                await messagingService.ShowMessage("Denuncia de fraudes", mensaje);
+                LimpiarCampos();
             }
-            catch (Exception)
-            {
-                IsRunning = false;
-                await messagingService.ShowMessage("Denuncia de fraudes", "No fue posible enviar la denuncia. Intente de nuevo.");
-                return;
-            }
-
-            IsRunning = false;
-            await messagingService.ShowMessage("Denuncia de fraudes", mensaje);
-            LimpiarCampos();
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
+using Plugin.Connectivity;
 using Plugin.Geolocator;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
@@ -278,6 +279,46 @@ namespace SelteVex.ViewModel
                 anexos.Add(await apiService.SubirAdjunto(contenedor, archivo));
             }
             return anexos;
+        }
+
+        /// <summary>
+        /// Envía el formulario: con un campo faltante o sin conexión muestra su mensaje; si no, sube
+        /// los adjuntos al contenedor y llama a enviar con sus anexos. Un rechazo del servicio
+        /// (InvalidOperationException) muestra su texto y cualquier otro error errorEnvio. Devuelve
+        /// false cuando no se envió.
+        /// </summary>
+        protected async Task<bool> Enviar(string titulo, string faltante, string contenedor, string errorEnvio, Func<List<Anexo>, Task> enviar)
+        {
+            if (faltante != null)
+            {
+                await messagingService.ShowMessage(titulo, faltante);
+                return false;
+            }
+            if (!CrossConnectivity.Current.IsConnected)
+            {
+                await messagingService.ShowMessage("Conectividad", "Verifique su conexión a internet.");
+                return false;
+            }
+
+            IsRunning = true;
+            try
+            {
+                await enviar(await SubirAdjuntos(contenedor));
+            }
+            catch (InvalidOperationException ex)
+            {
+                IsRunning = false;
+                await messagingService.ShowMessage(titulo, ex.Message);
+                return false;
+            }
+            catch (Exception)
+            {
+                IsRunning = false;
+                await messagingService.ShowMessage(titulo, errorEnvio);
+                return false;
+            }
+            IsRunning = false;
+            return true;
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using GalaSoft.MvvmLight.Command;
-using Plugin.Connectivity;
 using Rg.Plugins.Popup.Pages;
 using SelteVex.Model;
 using SelteVex.View;
@@ -174,23 +173,10 @@ namespace SelteVex.ViewModel
         /// </summary>
         private async void RegistrarDano()
         {
-            string faltante = CampoFaltante();
-            if (faltante != null)
+            ReporteDanoResponse respuesta = null;
+            bool enviado = await Enviar("Reporte de daños", CampoFaltante(), AppConfiguration.AZURE_STORAGE_BLOB_CONTAINER,
+                "No fue posible enviar el reporte. Intente de nuevo.", async anexos =>
             {
-                await messagingService.ShowMessage("Reporte de daños", faltante);
-                return;
-            }
-            if (!CrossConnectivity.Current.IsConnected)
-            {
-                await messagingService.ShowMessage("Conectividad", "Verifique su conexión a internet.");
-                return;
-            }
-
-            IsRunning = true;
-            ReporteDanoResponse respuesta;
-            try
-            {
-                var anexos = await SubirAdjuntos(AppConfiguration.AZURE_STORAGE_BLOB_CONTAINER);
                 var posicion = await PosicionActual();
                 var nombre = PartirNombre(Nombre);
                 var reporte = new ReporteDanosModel
@@ -210,24 +196,13 @@ namespace SelteVex.ViewModel
                     ind_App = true
                 };
                 respuesta = await apiService.RegistrarReporteDano(reporte, App.CorreoElectronico);
-            }
-            catch (InvalidOperationException ex)
+            });
+            if (enviado)
             {
-                IsRunning = false;
-                await messagingService.ShowMessage("Reporte de daños", ex.Message);
-                return;
+                await Application.Current.MainPage.DisplayAlert("REPORTADO", respuesta.Mensaje, "OK");
+                LimpiarCampos();
+                await App.Navigator.PopAsync();
             }
-            catch (Exception)
-            {
-                IsRunning = false;
-                await messagingService.ShowMessage("Reporte de daños", "No fue posible enviar el reporte. Intente de nuevo.");
-                return;
-            }
-
-            IsRunning = false;
-            await Application.Current.MainPage.DisplayAlert("REPORTADO", respuesta.Mensaje, "OK");
-            LimpiarCampos();
-            await App.Navigator.PopAsync();
         }
     }
 }
