@@ -113,9 +113,9 @@ namespace SelteVex
             }
             else
             {
-                // Reached only with a stored phone number, a stored validation record and Validado
-                // other than 1. This path skips the registration flow.
-                if (!string.IsNullOrEmpty(NumeroCelular) && getUsuario != null && getUsuario.Validado != 1)
+                // Reached only with a stored phone number and a stored validation record whose
+                // code was verified (Validado equal to 1).
+                if (!string.IsNullOrEmpty(NumeroCelular) && getUsuario != null && getUsuario.Validado == 1)
                 {
                     if (requiereActualizar)
                     {

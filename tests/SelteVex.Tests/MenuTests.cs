@@ -37,7 +37,7 @@ namespace SelteVex.Tests
         }
 
         /// <summary>Abre una entrada desde el menú hamburguesa (una fila "item i: [N] Label (tap): entrada").</summary>
-        static void Menu(Escenario e, string entrada)
+        internal static void Menu(Escenario e, string entrada)
         {
             var lineas = e.Comandos("tap " + e.Numero("menu.png")).Split('\n');
             var fila = lineas.Select(l => Regex.Match(l, @"\[(\d+)\] Label \(tap\): (.*)$")).First(m => m.Success && m.Groups[2].Value.Trim() == entrada);
@@ -101,25 +101,6 @@ namespace SelteVex.Tests
                 Assert.IsType<TooltipPopupPage>(e.App.CurrentPage);
                 Assert.Contains("en mantenimiento", e.App.Screen());
                 Assert.IsType<MiEnergiMasterDetailPageDetail>(SelteVex.App.Navigator.CurrentPage);
-            }
-        }
-
-        [Fact]
-        public void CerrarSesionOlvidaAlUsuarioYVuelveAlRegistro()
-        {
-            using (var e = ConUsuario())
-            {
-                Menu(e, "Cerrar sesión");
-                Assert.IsType<RegistroPage>(e.App.CurrentPage);
-                e.App.Invoke(() =>
-                {
-                    var db = new DataBaseService();
-                    Assert.Equal(0, db.GetUsuario().Id);
-                    Assert.Null(db.GetCodigoValidacion());
-                    Assert.Empty(db.GetInboxAll());
-                });
-                e.Iniciar();
-                Assert.IsType<RegistroPage>(e.App.CurrentPage);
             }
         }
 

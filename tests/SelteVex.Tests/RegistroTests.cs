@@ -13,10 +13,10 @@ namespace SelteVex.Tests
     {
         const string Correo = "ana.ruiz@correo.example";
 
-        /// <summary>Arranca con la carpeta vacía y llena RegistroPage como un usuario; toca "Registro".</summary>
-        static void Registrar(Escenario e, string nombre)
+        /// <summary>Arranca con la carpeta vacía (salvo si ya está en RegistroPage) y llena RegistroPage como un usuario; toca "Registro".</summary>
+        static void Registrar(Escenario e, string nombre, bool iniciar = true)
         {
-            e.Iniciar();
+            if (iniciar) e.Iniciar();
             e.Comandos($"tap {e.Numero("Grid (tap)")}");
             e.Comandos($"type {e.Numero("DD")} 15", $"type {e.Numero("MM")} 04", $"type {e.Numero("AAAA")} 1990", $"tap {e.Numero("Grid (tap)")}");
             e.Comandos($"type {e.Numero("Nombre y apellido")} {nombre}", $"type {e.Numero("Póliza")} 1234567",
@@ -123,6 +123,38 @@ namespace SelteVex.Tests
                 Assert.Equal((errado, 0), (intento.Digitado, intento.Validado));
                 Assert.Null(Leer(e, db => db.GetCodigoValidacion()));
                 Assert.Empty(e.Estado.Lista("favoritos"));
+
+                e.Iniciar();
+                Assert.IsType<RegistroPage>(e.App.CurrentPage);
+            }
+        }
+
+        [Fact]
+        public void CerrarSesionOlvidaAlUsuarioYDejaElFormularioLimpioParaOtroRegistro()
+        {
+            using (var e = new Escenario())
+            {
+                Registrar(e, "Ana Ruiz");
+                Verificar(e, (string)Usuario(e)["Pin"]);
+                MenuTests.Menu(e, "Cerrar sesión");
+
+                Assert.IsType<RegistroPage>(e.App.CurrentPage);
+                var pantalla = e.App.Screen();
+                Assert.DoesNotContain("ActivityIndicator: running", pantalla);
+                foreach (var dato in new[] { "Ana Ruiz", "1234567", "3001112233", Correo, "04/15/1990", "1047382910" })
+                {
+                    Assert.DoesNotContain(dato, pantalla);
+                }
+                e.App.Invoke(() =>
+                {
+                    var db = new DataBaseService();
+                    Assert.Equal(0, db.GetUsuario().Id);
+                    Assert.Null(db.GetCodigoValidacion());
+                    Assert.Empty(db.GetInboxAll());
+                });
+                Registrar(e, "Luis Gómez", iniciar: false);
+                Assert.IsType<CodigoPage>(e.App.CurrentPage);
+                Assert.Equal("Luis", Leer(e, db => db.GetUsuario()).NombreUsuario);
             }
         }
 

@@ -153,6 +153,8 @@ namespace SelteVex.View
             {
                 // Replacing MainPage drops this page and its back stack, so the user cannot
                 // navigate back into the form.
+                registroVM.IsRunning = false;
+                CleanFields();
                 Application.Current.MainPage = new NavigationPage(new CodigoPage());
                 DependencyService.Get<IFirebaseIIDService>().RefrescarTokenPushNotification();
 
@@ -188,6 +190,9 @@ namespace SelteVex.View
             NIC.Text = string.Empty;
             NumeroCelular.Text = string.Empty;
             Nombre.Text = string.Empty;
+            NumeroDocumento.Text = string.Empty;
+            registroVM.FechaNacimiento = null;
+            registroVM.FechaNacimientoSelected = false;
         }
 
         private void OnTapGestureRecognizerTappedFacebook(object sender, EventArgs e)
