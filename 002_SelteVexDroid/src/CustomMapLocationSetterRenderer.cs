@@ -57,6 +57,7 @@ namespace SelteVex.Droid
 
                 var pinAdded = new Pin();
                 pinAdded.Position = lastPosition;
+                ((CustomMapLocationSetter)Element).OnTap(pinAdded.Position);
 
             }
             catch (Exception ex)

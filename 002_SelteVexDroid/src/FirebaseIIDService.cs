@@ -1,3 +1,4 @@
+// Stand-in for Firebase push registration (no push service here): a random installation token.
 using System;
 using SelteVex.Droid;
 using SelteVex.Interfaces;

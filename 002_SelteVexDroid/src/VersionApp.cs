@@ -1,3 +1,4 @@
+// Stand-in for a store lookup (no store service here): CompareVersion always answers false.
 using System.Threading.Tasks;
 using SelteVex.Droid;
 using SelteVex.Interfaces;
