@@ -343,6 +343,102 @@ namespace SelteVex.View
         }
 
         /// <summary>
+        /// A place row of ListaDirecciones and ListaDireccionesBusqueda: four columns (type icon, text,
+        /// "Ir" label, go icon) and four auto rows (town, kind, address, hours). The town and "Ir" take
+        /// colorCiudad, the other texts colorTexto. Each call yields new controls and converters.
+        /// </summary>
+        static Grid FilaPunto(PuntosPagoYAtencionPage root, Color colorCiudad, Color colorTexto)
+        {
+            // Column widths 30, star, 15 and 30 match the icon, text, "Ir" and go icon; the fixed
+            // 30s equal the images' size requests.
+            var grid = new Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+            var imagenTipo = new Image
+            {
+                WidthRequest = 30,
+                HeightRequest = 30,
+                Aspect = Aspect.AspectFit
+            };
+            Grid.SetColumn(imagenTipo, 0);
+            Grid.SetRow(imagenTipo, 0);
+            // Spanning the four text rows keeps the type icon beside the whole entry.
+            Grid.SetRowSpan(imagenTipo, 4);
+            // cd_PuntoPago drives both the icon and the kind text below, so the two converters
+            // must agree on its values.
+            imagenTipo.SetBinding(Image.SourceProperty, new Binding("cd_PuntoPago", converter: new EsPuntoPagoToImagenConverter()));
+            grid.Children.Add(imagenTipo);
+
+            // Every text label goes in column 1, the star column, so long addresses or hours take
+            // the remaining width between the fixed columns.
+            Label CrearEtiqueta(int fila, Binding enlace, Color color)
+            {
+                var etiqueta = new Label
+                {
+                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                    VerticalOptions = LayoutOptions.StartAndExpand,
+                    TextColor = color
+                };
+                Grid.SetColumn(etiqueta, 1);
+                Grid.SetRow(etiqueta, fila);
+                etiqueta.SetBinding(Label.TextProperty, enlace);
+                return etiqueta;
+            }
+
+            grid.Children.Add(CrearEtiqueta(0, new Binding("CentroCiudad"), colorCiudad));
+            grid.Children.Add(CrearEtiqueta(1, new Binding("cd_PuntoPago", converter: new EsPuntoPagoToStringConverter()), colorTexto));
+            grid.Children.Add(CrearEtiqueta(2, new Binding("direccion"), colorTexto));
+            grid.Children.Add(CrearEtiqueta(3, new Binding("horario"), colorTexto));
+
+            var labelIr = new Label
+            {
+                FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
+                Text = "Ir",
+                VerticalOptions = LayoutOptions.Center,
+                TextColor = colorCiudad,
+                HorizontalTextAlignment = TextAlignment.Center,
+                VerticalTextAlignment = TextAlignment.Center
+            };
+            // The "Ir" label has no gesture recognizer; only the image at column 3 takes taps.
+            Grid.SetColumn(labelIr, 2);
+            Grid.SetRow(labelIr, 0);
+            Grid.SetRowSpan(labelIr, 4);
+            grid.Children.Add(labelIr);
+
+            var imagenIr = new Image
+            {
+                Source = ImageSource.FromFile("ic_ir"),
+                WidthRequest = 30,
+                HeightRequest = 30,
+                Aspect = Aspect.AspectFit
+            };
+            Grid.SetColumn(imagenIr, 3);
+            Grid.SetRow(imagenIr, 0);
+            Grid.SetRowSpan(imagenIr, 4);
+            // The tap is attached to the image alone, so a tap elsewhere on the row does not run
+            // TapImageCommand.
+            var tapIr = new TapGestureRecognizer();
+            // The row's BindingContext is the place item, so the command is looked up on the
+            // list's context (the page's view model) through ListaDirecciones, which
+            // InitializeComponent assigns before any row is built.
+            tapIr.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.TapImageCommand", source: root.ListaDirecciones));
+            // "." passes the row's own item as the command parameter, so the command receives the
+            // tapped place rather than the view model.
+            tapIr.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+            imagenIr.GestureRecognizers.Add(tapIr);
+            grid.Children.Add(imagenIr);
+
+            return grid;
+        }
+
+        /// <summary>
         /// Plantilla de las filas de ListaDirecciones (InitializeComponent la crea).
         /// </summary>
         internal sealed class ListaDireccionesTemplate
@@ -351,122 +447,11 @@ namespace SelteVex.View
             internal PuntosPagoYAtencionPage root;
 
             /// <summary>
-            /// Builds one list row; returned as object so it can serve as a DataTemplate factory, and
-            /// each call yields a new ViewCell with its own controls and converters.
+            /// Builds one list row; returned as object so it can serve as a DataTemplate factory.
             /// </summary>
             internal object LoadDataTemplate()
             {
-                // Column widths 30, star, 15 and 30 match the icon, text, "Ir" and go icon; the fixed
-                // 30s equal the images' size requests.
-                var grid = new Grid();
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
-                // Four auto rows hold town, kind, address and hours in column 1; the side views span
-                // all four.
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-
-                var imagenTipo = new Image
-                {
-                    WidthRequest = 30,
-                    HeightRequest = 30,
-                    Aspect = Aspect.AspectFit
-                };
-                Grid.SetColumn(imagenTipo, 0);
-                Grid.SetRow(imagenTipo, 0);
-                Grid.SetRowSpan(imagenTipo, 4);
-                // cd_PuntoPago drives both the icon and the kind text below, so the two converters
-                // must agree on its values.
-                imagenTipo.SetBinding(Image.SourceProperty, new Binding("cd_PuntoPago", converter: new EsPuntoPagoToImagenConverter()));
-                grid.Children.Add(imagenTipo);
-
-                var labelCentroCiudad = new Label
-                {
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    VerticalOptions = LayoutOptions.StartAndExpand,
-                    TextColor = Color.Navy
-                };
-                Grid.SetColumn(labelCentroCiudad, 1);
-                Grid.SetRow(labelCentroCiudad, 0);
-                labelCentroCiudad.SetBinding(Label.TextProperty, new Binding("CentroCiudad"));
-                grid.Children.Add(labelCentroCiudad);
-
-                var labelTipo = new Label
-                {
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    VerticalOptions = LayoutOptions.StartAndExpand,
-                    TextColor = Color.Gray
-                };
-                Grid.SetColumn(labelTipo, 1);
-                Grid.SetRow(labelTipo, 1);
-                labelTipo.SetBinding(Label.TextProperty, new Binding("cd_PuntoPago", converter: new EsPuntoPagoToStringConverter()));
-                grid.Children.Add(labelTipo);
-
-                var labelDireccion = new Label
-                {
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    VerticalOptions = LayoutOptions.StartAndExpand,
-                    TextColor = Color.Gray
-                };
-                Grid.SetColumn(labelDireccion, 1);
-                Grid.SetRow(labelDireccion, 2);
-                labelDireccion.SetBinding(Label.TextProperty, new Binding("direccion"));
-                grid.Children.Add(labelDireccion);
-
-                var labelHorario = new Label
-                {
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    VerticalOptions = LayoutOptions.StartAndExpand,
-                    TextColor = Color.Gray
-                };
-                Grid.SetColumn(labelHorario, 1);
-                Grid.SetRow(labelHorario, 3);
-                labelHorario.SetBinding(Label.TextProperty, new Binding("horario"));
-                grid.Children.Add(labelHorario);
-
-                var labelIr = new Label
-                {
-                    FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
-                    Text = "Ir",
-                    VerticalOptions = LayoutOptions.Center,
-                    TextColor = Color.Navy,
-                    HorizontalTextAlignment = TextAlignment.Center,
-                    VerticalTextAlignment = TextAlignment.Center
-                };
-                // The "Ir" label has no gesture recognizer; only the image at column 3 takes taps.
-                Grid.SetColumn(labelIr, 2);
-                Grid.SetRow(labelIr, 0);
-                Grid.SetRowSpan(labelIr, 4);
-                grid.Children.Add(labelIr);
-
-                var imagenIr = new Image
-                {
-                    Source = ImageSource.FromFile("ic_ir"),
-                    WidthRequest = 30,
-                    HeightRequest = 30,
-                    Aspect = Aspect.AspectFit
-                };
-                Grid.SetColumn(imagenIr, 3);
-                Grid.SetRow(imagenIr, 0);
-                Grid.SetRowSpan(imagenIr, 4);
-                // The tap is attached to the image alone, so a tap elsewhere on the row does not run
-                // TapImageCommand.
-                var tapIr = new TapGestureRecognizer();
-                // The row's BindingContext is the place item, so the command is looked up on the
-                // list's context (the page's view model) through ListaDirecciones; ListaDirecciones
-                // must be assigned before this template runs.
-                tapIr.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.TapImageCommand", source: root.ListaDirecciones));
-                // "." passes the row's own item as the command parameter, so the command receives the
-                // tapped place rather than the view model.
-                tapIr.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-                imagenIr.GestureRecognizers.Add(tapIr);
-                grid.Children.Add(imagenIr);
-
-                return new ViewCell { View = grid };
+                return new ViewCell { View = FilaPunto(root, Color.Navy, Color.Gray) };
             }
         }
 
@@ -516,6 +501,7 @@ namespace SelteVex.View
             }
         }
 
+
         /// <summary>
         /// Plantilla de las filas de ListaDireccionesBusqueda (InitializeComponent la crea).
         /// </summary>
@@ -525,100 +511,16 @@ namespace SelteVex.View
             internal PuntosPagoYAtencionPage root;
 
             /// <summary>
-            /// Builds the cell for each place in the list. The grid has four columns (type icon, text,
-            /// "Ir" label, go icon) and five rows: four text rows plus a thin separator row.
+            /// Builds the cell for each place found: the row of ListaDirecciones in one grey, with a
+            /// thin separator row under it.
             /// </summary>
             internal object LoadDataTemplate()
             {
-                // The factory runs once per created cell, so every cell gets its own grid, labels and
-                // converter instances.
                 var colorTexto = Color.FromRgb(85, 86, 85);
-                var tamanoPequeno = Device.GetNamedSize(NamedSize.Small, typeof(Label));
-
-                var grid = new Grid { Margin = new Thickness(0, 0, 0, 0) };
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(30) });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                var grid = FilaPunto(root, colorTexto, colorTexto);
                 // Fixed 2.45 height gives the separator line its thickness; the four text rows
                 // above size to their content.
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(2.45) });
-
-                var imagenTipo = new Image
-                {
-                    WidthRequest = 30,
-                    HeightRequest = 30,
-                    Aspect = Aspect.AspectFit
-                };
-                imagenTipo.SetBinding(Image.SourceProperty, new Binding("cd_PuntoPago", converter: new EsPuntoPagoToImagenConverter()));
-                Grid.SetColumn(imagenTipo, 0);
-                Grid.SetRow(imagenTipo, 0);
-                // Spanning the four text rows keeps the type icon beside the whole entry instead
-                // of only the city row.
-                Grid.SetRowSpan(imagenTipo, 4);
-                grid.Children.Add(imagenTipo);
-
-                // Every text label goes in column 1, the star column, so long addresses or hours
-                // take the remaining width between the fixed 30 and 15/30 columns.
-                Label CrearEtiqueta(int fila, Binding enlace)
-                {
-                    var etiqueta = new Label
-                    {
-                        FontSize = tamanoPequeno,
-                        VerticalOptions = LayoutOptions.StartAndExpand,
-                        TextColor = colorTexto
-                    };
-                    etiqueta.SetBinding(Label.TextProperty, enlace);
-                    Grid.SetColumn(etiqueta, 1);
-                    Grid.SetRow(etiqueta, fila);
-                    return etiqueta;
-                }
-
-                grid.Children.Add(CrearEtiqueta(0, new Binding("CentroCiudad")));
-                // Same source property as the icon, so kind text and icon always come from one
-                // value.
-                grid.Children.Add(CrearEtiqueta(1, new Binding("cd_PuntoPago", converter: new EsPuntoPagoToStringConverter())));
-                grid.Children.Add(CrearEtiqueta(2, new Binding("direccion")));
-                grid.Children.Add(CrearEtiqueta(3, new Binding("horario")));
-
-                var etiquetaIr = new Label
-                {
-                    FontSize = tamanoPequeno,
-                    Text = "Ir",
-                    VerticalOptions = LayoutOptions.Center,
-                    HorizontalTextAlignment = TextAlignment.Center,
-                    VerticalTextAlignment = TextAlignment.Center,
-                    TextColor = colorTexto
-                };
-                Grid.SetColumn(etiquetaIr, 2);
-                Grid.SetRow(etiquetaIr, 0);
-                Grid.SetRowSpan(etiquetaIr, 4);
-                grid.Children.Add(etiquetaIr);
-
-                var imagenIr = new Image
-                {
-                    Source = "ic_ir",
-                    WidthRequest = 30,
-                    HeightRequest = 30,
-                    Aspect = Aspect.AspectFit
-                };
-                Grid.SetColumn(imagenIr, 3);
-                Grid.SetRow(imagenIr, 0);
-                Grid.SetRowSpan(imagenIr, 4);
-
-                var toqueIr = new TapGestureRecognizer();
-                // The cell's own binding context is the place item, so the command is read from
-                // the list's context, looked up by name on this page.
-                toqueIr.SetBinding(TapGestureRecognizer.CommandProperty,
-                    new Binding("BindingContext.TapImageCommand", source: root.FindByName<object>("ListaDirecciones")));
-                // "." passes the whole place item to the command as its parameter.
-                toqueIr.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
-                imagenIr.GestureRecognizers.Add(toqueIr);
-                grid.Children.Add(imagenIr);
 
                 var separador = new BoxView { BackgroundColor = Color.FromRgb(154, 192, 113) };
                 Grid.SetColumn(separador, 0);
