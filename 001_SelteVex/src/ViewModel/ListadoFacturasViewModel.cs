@@ -16,7 +16,7 @@ namespace SelteVex.ViewModel
     /// "Mis facturas": los documentos de las pólizas elegidas (App.Polizas, "Todas" o "nic1,nic2"),
     /// filtrados por estado y paginados; agrupar, desagrupar, pagar, PDF y volante de pago.
     /// </summary>
-    public class ListadoFacturasViewModel : BaseViewModel
+    public class ListadoFacturasViewModel : PaginadoViewModel
     {
         #region Atributos
 
@@ -37,20 +37,6 @@ namespace SelteVex.ViewModel
         {
             get { return _IsRunning; }
             set { this.SetValue(ref _IsRunning, value); }
-        }
-
-        private short _Pagina;
-        public short Pagina
-        {
-            get { return _Pagina; }
-            set { this.SetValue(ref _Pagina, value); }
-        }
-
-        private short _Registros;
-        public short Registros
-        {
-            get { return _Registros; }
-            set { this.SetValue(ref _Registros, value); }
         }
 
         private ObservableCollection<Documento> _Facturas;
@@ -79,27 +65,6 @@ namespace SelteVex.ViewModel
         {
             get { return _PolizasStr; }
             set { this.SetValue(ref _PolizasStr, value); }
-        }
-
-        private bool _Previous;
-        public bool Previous
-        {
-            get { return _Previous; }
-            set { this.SetValue(ref _Previous, value); }
-        }
-
-        private bool _Next;
-        public bool Next
-        {
-            get { return _Next; }
-            set { this.SetValue(ref _Next, value); }
-        }
-
-        private bool _SinRegistros;
-        public bool SinRegistros
-        {
-            get { return _SinRegistros; }
-            set { this.SetValue(ref _SinRegistros, value); }
         }
 
         private string _TxtMensaje;
@@ -134,8 +99,6 @@ namespace SelteVex.ViewModel
             apiService = new ApiService();
             navigationService = new NavigationService();
             messagingService = new MessagingService();
-            Pagina = 1;
-            Registros = 5;
             PolizasStr = App.PolizasStr;
             Facturas = new ObservableCollection<Documento>();
 
@@ -159,16 +122,6 @@ namespace SelteVex.ViewModel
         public ICommand RefreshListCommand
         {
             get { return new RelayCommand(Refrescar); }
-        }
-
-        public ICommand PreviousPageCommand
-        {
-            get { return new RelayCommand(PreviousPage); }
-        }
-
-        public ICommand NextPageCommand
-        {
-            get { return new RelayCommand(NextPage); }
         }
 
         public ICommand AgruparCommand
@@ -204,7 +157,7 @@ namespace SelteVex.ViewModel
         /// Consulta la página actual con el filtro actual. "Todas" son las pólizas favoritas del
         /// usuario (se consultan si aún no están en App.ListaFavoritos).
         /// </summary>
-        public async void FiltrarFacturasPoliza()
+        public override async void FiltrarFacturasPoliza()
         {
             int consulta = ++consultas;
             IsRunning = true;
@@ -232,7 +185,7 @@ namespace SelteVex.ViewModel
                 }
                 Facturas = new ObservableCollection<Documento>(documentos);
                 TxtMensaje = "No hay documentos para mostrar.";
-                ControlarPaginacion();
+                ControlarPaginacion(Facturas, f => Convert.ToDouble(f.num_TotalFilas));
             }
             catch (Exception)
             {
@@ -252,42 +205,6 @@ namespace SelteVex.ViewModel
             FiltrarFacturasPoliza();
         }
 
-        /// <summary>
-        /// Previous y Next según la página y num_TotalFilas; SinRegistros sin documentos.
-        /// </summary>
-        private void ControlarPaginacion()
-        {
-            Previous = Pagina > 1;
-            if (Facturas.Count != 0)
-            {
-                var TotalPaginas = Math.Ceiling(Convert.ToDouble(Facturas.First().num_TotalFilas) / Convert.ToDouble(Registros));
-                Next = Pagina < TotalPaginas;
-                SinRegistros = false;
-            }
-            else
-            {
-                Next = false;
-                SinRegistros = true;
-            }
-        }
-
-        private void PreviousPage()
-        {
-            if (Pagina > 1)
-            {
-                Pagina -= 1;
-                FiltrarFacturasPoliza();
-            }
-        }
-
-        private void NextPage()
-        {
-            if (Next)
-            {
-                Pagina += 1;
-                FiltrarFacturasPoliza();
-            }
-        }
 
         /// <summary>
         /// Agrupa en una cuenta los documentos seleccionados (dos o más).

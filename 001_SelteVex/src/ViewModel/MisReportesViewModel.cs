@@ -13,7 +13,7 @@ namespace SelteVex.ViewModel
     /// "Mis reportes": los reportes de daño del usuario, filtrados por estado (Todos, Resuelto, No
     /// resuelto) y paginados.
     /// </summary>
-    public class MisReportesViewModel : BaseViewModel
+    public class MisReportesViewModel : PaginadoViewModel
     {
         private ApiService apiService;
         /// <summary>
@@ -24,8 +24,6 @@ namespace SelteVex.ViewModel
         public MisReportesViewModel()
         {
             apiService = new ApiService();
-            Pagina = 1;
-            Registros = 5;
             Estado = "Todos";
             MisReportes = new ObservableCollection<MiReporte>();
         }
@@ -37,20 +35,6 @@ namespace SelteVex.ViewModel
         {
             get { return _IsRunning; }
             set { SetValue(ref _IsRunning, value); }
-        }
-
-        private short _Pagina;
-        public short Pagina
-        {
-            get { return _Pagina; }
-            set { SetValue(ref _Pagina, value); }
-        }
-
-        private short _Registros;
-        public short Registros
-        {
-            get { return _Registros; }
-            set { SetValue(ref _Registros, value); }
         }
 
         private string _Estado;
@@ -67,27 +51,6 @@ namespace SelteVex.ViewModel
             set { SetValue(ref _MisReportes, value); }
         }
 
-        private bool _Previous;
-        public bool Previous
-        {
-            get { return _Previous; }
-            set { SetValue(ref _Previous, value); }
-        }
-
-        private bool _Next;
-        public bool Next
-        {
-            get { return _Next; }
-            set { SetValue(ref _Next, value); }
-        }
-
-        private bool _SinRegistros;
-        public bool SinRegistros
-        {
-            get { return _SinRegistros; }
-            set { SetValue(ref _SinRegistros, value); }
-        }
-
         private string _TxtMensaje;
         public string TxtMensaje
         {
@@ -97,20 +60,10 @@ namespace SelteVex.ViewModel
 
         #endregion
 
-        public ICommand PreviousPageCommand
-        {
-            get { return new RelayCommand(PreviousPage); }
-        }
-
-        public ICommand NextPageCommand
-        {
-            get { return new RelayCommand(NextPage); }
-        }
-
         /// <summary>
         /// Consulta la página actual con el estado escogido.
         /// </summary>
-        public async void FiltrarFacturasPoliza()
+        public override async void FiltrarFacturasPoliza()
         {
             int consulta = ++consultas;
             IsRunning = true;
@@ -134,45 +87,8 @@ namespace SelteVex.ViewModel
                 MisReportes = new ObservableCollection<MiReporte>();
                 TxtMensaje = "No fue posible consultar sus reportes.";
             }
-            ControlarPaginacion();
+            ControlarPaginacion(MisReportes, r => Convert.ToDouble(r.TotalRowCount ?? MisReportes.Count));
             IsRunning = false;
-        }
-
-        /// <summary>
-        /// Previous y Next según la página y TotalRowCount; SinRegistros sin reportes.
-        /// </summary>
-        private void ControlarPaginacion()
-        {
-            Previous = Pagina > 1;
-            if (MisReportes.Count != 0)
-            {
-                var totalPaginas = Math.Ceiling(Convert.ToDouble(MisReportes.First().TotalRowCount ?? MisReportes.Count) / Registros);
-                Next = Pagina < totalPaginas;
-                SinRegistros = false;
-            }
-            else
-            {
-                Next = false;
-                SinRegistros = true;
-            }
-        }
-
-        private void PreviousPage()
-        {
-            if (Pagina > 1)
-            {
-                Pagina -= 1;
-                FiltrarFacturasPoliza();
-            }
-        }
-
-        private void NextPage()
-        {
-            if (Next)
-            {
-                Pagina += 1;
-                FiltrarFacturasPoliza();
-            }
         }
     }
 }
