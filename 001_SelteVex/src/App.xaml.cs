@@ -189,9 +189,9 @@ namespace SelteVex
             try
             {
                 bool shouldUpdate = false;
-                // Version strings are parsed as decimals in the current culture, so "1.10" becomes
-                // 1.1 and counts below "1.9", and a value like "1.2.3" throws FormatException.
-                decimal currentDeviceNumberVersion = decimal.Parse(currentNumberVersion);
+                // Versions are compared part by part, whatever the culture: "1.10" is above "1.9",
+                // and "1.2.3" is read.
+                Version currentDeviceNumberVersion = LeerVersion(currentNumberVersion);
                 //Evaluar si se trata o no de Android
                 if (platform == "Android")
                 {
@@ -201,7 +201,7 @@ namespace SelteVex
                     if (AndroidAppNumberVersion != null)
                     {
                         //Obtener el número de versión recomendado
-                        decimal recommendedNumberVersion = decimal.Parse(AndroidAppNumberVersion.ds_Valor);
+                        Version recommendedNumberVersion = LeerVersion(AndroidAppNumberVersion.ds_Valor);
 
                         //Indica que si el usuario es menor que la versión solicitada este deberá actualizar
                         shouldUpdate = (currentDeviceNumberVersion < recommendedNumberVersion);
@@ -221,7 +221,7 @@ namespace SelteVex
                     if (iOSAppNumberVersion != null)
                     {
                         //Obtener el número de versión recomendado
-                        decimal recommendedNumberVersion = decimal.Parse(iOSAppNumberVersion.ds_Valor);
+                        Version recommendedNumberVersion = LeerVersion(iOSAppNumberVersion.ds_Valor);
                         //Indica que si el usuario es menor que la versión solicitada este deberá actualizar
                         shouldUpdate = (currentDeviceNumberVersion < recommendedNumberVersion);
                     }
@@ -243,6 +243,14 @@ namespace SelteVex
         }
 
         
+
+        /// <summary>
+        /// A version name such as "1.9", "1.10" or "1.2.3"; a bare number such as "2" reads as "2.0".
+        /// </summary>
+        private static Version LeerVersion(string version)
+        {
+            return Version.Parse(version.Contains(".") ? version : version + ".0");
+        }
 
         protected override void OnSleep()
         {

@@ -9,8 +9,8 @@ namespace SelteVex.Droid
     public class VersionApp : IVersionApp
     {
         /// <summary>
-        /// The installed versionName (AndroidManifest.xml), e.g. "1.0". App.OnStart parses it as a
-        /// decimal and compares it with the server parameter ANDROID_APP_NUMBER_VERSION.
+        /// The installed versionName (AndroidManifest.xml), e.g. "1.0". App.OnStart compares it part by
+        /// part with the server parameter ANDROID_APP_NUMBER_VERSION.
         /// </summary>
         public string GetVersion()
         {

@@ -105,6 +105,27 @@ namespace SelteVex.Tests
         }
 
         [Fact]
+        public void SinPosicionGpsLasDireccionesCercanasSeAbrenSinRomperLaApp()
+        {
+            using (var e = new Escenario())
+            {
+                AlMenu(e, 1);
+                Paso(e, "tap", "ic_vivienda");
+                System.Environment.SetEnvironmentVariable("SELTEVEX_GPS", "none");
+                try
+                {
+                    Paso(e, "tap", "ic_puntos_pago_atencion");
+                }
+                finally
+                {
+                    System.Environment.SetEnvironmentVariable("SELTEVEX_GPS", null);
+                }
+                Assert.IsType<DireccionViviendaReporte>(e.App.CurrentPage);
+                Assert.Empty(e.App.Errors);
+            }
+        }
+
+        [Fact]
         public void MisReportesFiltraPorEstadoYPagina()
         {
             using (var e = new Escenario())

@@ -1,8 +1,10 @@
 using System.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using SelteVex.View;
 using SelteVex.ViewModel;
+using Xamarin.Forms;
 using Xunit;
 using static SelteVex.Tests.FavoritosTests;
 
@@ -160,6 +162,17 @@ namespace SelteVex.Tests
                 Assert.IsType<CodigoBarrasPage>(e.App.CurrentPage);
                 Assert.Contains("Label: 41577099980000128020000900200310390000001437809620270108", e.App.Screen());
                 Assert.Contains("Image: stream", e.App.Screen());
+                // La imagen se carga de nuevo cada vez que la página vuelve a aparecer: cada carga es un PNG entero.
+                var imagen = (StreamImageSource)((CodigoBarrasViewModel)e.App.CurrentPage.BindingContext).BarcodeImageSource;
+                for (int carga = 0; carga < 2; carga++)
+                {
+                    using (var png = imagen.Stream(CancellationToken.None).GetAwaiter().GetResult())
+                    {
+                        var cabecera = new byte[4];
+                        Assert.Equal(4, png.Read(cabecera, 0, 4));
+                        Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, cabecera);
+                    }
+                }
             }
         }
 

@@ -107,6 +107,40 @@ namespace SelteVex.Tests
             }
         }
 
+        [Fact]
+        public void UnBancoDeCodigoIlegibleAvisaYQuitaLaCarga()
+        {
+            using (var e = EnPagaTuFactura(0))
+            {
+                lock (e.Estado.Bloqueo)
+                {
+                    e.Estado.Lista("bancos").OfType<JObject>().Single(b => (string)b["nm_Banco"] == "Bancolombia")["cd_Banco"] = "BCOL";
+                }
+                e.Comandos("tap " + FavoritosTests.Junto(e, "Label: " + Factura, "PSE.png"));
+                LlenarEIniciar(e);
+                Assert.Equal("TOAST Ocurrio un error al iniciar el pago de esta factura, por favor contacte a soporte.", e.App.Log.Last());
+                Assert.False(((ProcesoDePagoViewModel)e.App.CurrentPage.BindingContext).IsRunning);
+                Assert.Empty(e.App.Errors);
+            }
+        }
+
+        [Fact]
+        public void UnaFacturaDeNumeroIlegibleAvisaYQuitaLaCarga()
+        {
+            using (var e = FavoritosTests.ConFavoritos("1234567"))
+            {
+                lock (e.Estado.Bloqueo)
+                {
+                    Documento(e)["cd_NumeroDocumento"] = "FV-100301";
+                }
+                e.Comandos("tap " + FavoritosTests.Junto(e, "Label: Paga tu factura", "(tap)"), "item " + e.Numero("ListView") + " 0");
+                e.Comandos("tap " + FavoritosTests.Junto(e, "Label: FV-100301", "PSE.png"));
+                Assert.IsType<ProcesoDePagoPage>(e.App.CurrentPage);
+                Assert.Equal("TOAST Ocurrio un error al cargar los datos del pago de esta factura, por favor contacte a soporte.", e.App.Log.Last());
+                Assert.False(((ProcesoDePagoViewModel)e.App.CurrentPage.BindingContext).IsRunning);
+            }
+        }
+
         /// <summary>El historial de pagos de la usuaria, desde el 1 de enero (el seed tiene cuatro pagos suyos).</summary>
         static Escenario EnHistorial()
         {
@@ -137,6 +171,28 @@ namespace SelteVex.Tests
                 e.Comandos("pick " + e.Numero("Filtrar estado") + " 0", "pick " + e.Numero("Filtrar banco") + " 1");
                 var bancos = ((HistorialPagoViewModel)e.App.CurrentPage.BindingContext).HistorialPagos.Select(p => p.nm_NombreBanco);
                 Assert.Equal(new[] { "Davivienda", "Davivienda" }, bancos);
+            }
+        }
+
+        [Fact]
+        public void ConMasPagosPorDocumentoQuePorCorreoSeLlegaALaUltimaPagina()
+        {
+            using (var e = EnHistorial())
+            {
+                // Uno por correo y tres por documento, una fila por página en cada consulta: tres páginas.
+                lock (e.Estado.Bloqueo)
+                {
+                    e.Estado.Lista("pagos").OfType<JObject>().Last(p => (string)p["cd_Usuario"] == "ana@example.com")["cd_Usuario"] = "1010";
+                }
+                var vm = (HistorialPagoViewModel)e.App.CurrentPage.BindingContext;
+                e.App.Invoke(() => vm.Registros = 1);
+                e.Comandos("refresh " + e.Numero("ListView"));
+                Assert.True(vm.Next);
+                e.Comandos("tap " + e.Numero("nextpag.png"));
+                e.Comandos("tap " + e.Numero("nextpag.png"));
+                Assert.Equal(3, vm.Pagina);
+                Assert.Equal(new[] { "REF-900100240" }, vm.HistorialPagos.Select(p => p.cd_RefPago));
+                Assert.False(vm.Next);
             }
         }
 

@@ -141,6 +141,74 @@ namespace SelteVex.Tests
             }
         }
 
+        const string SinUbicacion = "ALERT Servicios de ubicación de Google: Al parecer su dispositivo presenta problemas para obtener la ubicación.";
+
+        [Fact]
+        public void SinPosicionGpsComoLlegarLoAvisaSinRomperLaApp()
+        {
+            using (var e = new Escenario())
+            {
+                AlMenu(e);
+                Tocar(e, "Puntos de pago y atención");
+                Tocar(e, "Pin: Oficina Ternera");
+                Environment.SetEnvironmentVariable("SELTEVEX_GPS", "none");
+                try
+                {
+                    Tocar(e, "¿Cómo llegar?");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("SELTEVEX_GPS", null);
+                }
+                Assert.Contains(SinUbicacion, e.App.Log);
+                Assert.DoesNotContain(e.App.Log, l => l.StartsWith("OPEN http://maps"));
+                Assert.Empty(e.App.Errors);
+            }
+        }
+
+        [Fact]
+        public void SinPosicionGpsLaRutaDeUnaOficinaLoAvisaSinRomperLaApp()
+        {
+            using (var e = new Escenario())
+            {
+                AlMenu(e);
+                Environment.SetEnvironmentVariable("SELTEVEX_GPS", "none");
+                try
+                {
+                    Tocar(e, "Oficinas de atención");
+                    e.Comandos("ok");
+                    e.Comandos("tap " + e.Numero("Map:") + " 10.3910 -75.4794", "tap " + e.Numero("Buscar en esta área"));
+                    Assert.Contains("Oficina Ternera", Pines(e));
+                    Tocar(e, "ic_ir");
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("SELTEVEX_GPS", null);
+                }
+                Assert.Equal(2, e.App.Log.Count(l => l == SinUbicacion));
+                Assert.DoesNotContain(e.App.Log, l => l.StartsWith("OPEN http://maps"));
+                Assert.IsType<PuntosAtencionPage>(e.App.CurrentPage);
+                Assert.Empty(e.App.Errors);
+            }
+        }
+
+        [Fact]
+        public void UnPuntoConLlavesEnSuNombreSeMuestraTalCual()
+        {
+            using (var e = new Escenario())
+            {
+                AlMenu(e);
+                lock (e.Estado.Bloqueo)
+                {
+                    e.Estado.Lista("puntos").OfType<Newtonsoft.Json.Linq.JObject>().Single(p => (string)p["centro"] == "Oficina Ternera")["centro"] = "Oficina Ternera {24 horas}";
+                }
+                Tocar(e, "Puntos de pago y atención");
+                Tocar(e, "Listas");
+                Assert.Contains("Label: Oficina Ternera {24 horas}", e.App.Screen());
+                Assert.Empty(e.App.Errors);
+            }
+        }
+
         [Fact]
         public void LasOficinasSoloMuestranOficinasYSeFiltran()
         {

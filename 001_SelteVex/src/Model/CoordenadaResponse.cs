@@ -20,10 +20,9 @@ namespace SelteVex.Model
 
         public int id_CentroAtencion { get; set; }
         /// <summary>
-        /// With a null centro this throws ArgumentNullException, and any braces in the text are
-        /// read as format items.
+        /// The centre's name as it came (null stays null; braces are plain text).
         /// </summary>
-        public string CentroCiudad { get { return string.Format(centro); } }
+        public string CentroCiudad { get { return centro; } }
     }
     /// <summary>
     /// Position fields; everything except latitude, longitude and IsUnknown is held as text.

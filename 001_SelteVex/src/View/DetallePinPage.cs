@@ -61,9 +61,18 @@ namespace SelteVex.View
             App.DialogFlag = false;
 
             var locator = CrossGeolocator.Current;
-            // Waits up to 5000 ms for a fix; if none arrives the exception escapes this async void
-            // handler and no map opens.
-            var position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
+            // Waits up to 5000 ms for a fix; if none arrives (or location is off or denied) the
+            // location message is shown and no map opens.
+            Position position;
+            try
+            {
+                position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("Servicios de ubicación de Google", "Al parecer su dispositivo presenta problemas para obtener la ubicación.", "Ok");
+                return;
+            }
 
             // Convert.ToString uses the current culture, so on locales with a decimal comma a
             // latitude like -34,6 would break the saddr/daddr pairs; replacing ',' with '.' keeps

@@ -63,6 +63,15 @@ namespace SelteVex.View
             }
         }
 
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            // The first OnAppearing comes before the first layout, while main.Height is still -1:
+            // the panel gets its starting place once the page has its size.
+            if (body.TranslationY <= 0)
+                body.TranslationY = (main.Height / 2);
+        }
+
         protected async override void OnAppearing()
         {
             base.OnAppearing();
@@ -74,8 +83,8 @@ namespace SelteVex.View
             var locator = CrossGeolocator.Current;
             Plugin.Geolocator.Abstractions.Position position = new Plugin.Geolocator.Abstractions.Position();
 
-            // Only on iOS is a location failure caught; there the default position from above is
-            // used to centre the map.
+            // A location failure is caught on every platform; the default position from above is
+            // then used to centre the map.
             if (Device.RuntimePlatform == Device.iOS)
             {
                 try
@@ -89,7 +98,14 @@ namespace SelteVex.View
             }
             else
             {
-                position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
+                try
+                {
+                    position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
+                }
+                catch (Exception ex)
+                {
+                    var msg = ex.Message;
+                }
             }
 
             var pos1 = new Xamarin.Forms.Maps.Position(position.Latitude, position.Longitude);

@@ -323,8 +323,9 @@ namespace SelteVex.View
             formularioPQRViewModel.Pais = m.nm_Pais.TrimEnd();
             paisSelec = m.nm_Pais.TrimEnd();
             formularioPQRViewModel.ListaVisible = false;
-            // Cities depend on the country, so the city text is cleared before the new country's
-            // cities are requested.
+            // Cities depend on the country, so the city text and the city last chosen are cleared
+            // before the new country's cities are requested (GetCiudades also clears its id).
+            ciudadSelec = "";
             entryCiudad.Text = "";
             formularioPQRViewModel.GetCiudades(m.id_Pais);
 

@@ -20,7 +20,7 @@ namespace SelteVex.View
         {
             InitializeComponent();
             messagingService = new MessagingService();
-            MostrarPopUp();
+            MostrarPopUp(poliza);
             txtPoliza.Text = "En adelante su numero de poliza será: " + poliza + ".";
         }
 
@@ -36,12 +36,12 @@ namespace SelteVex.View
         /// Async void, so the constructor continues without waiting for these calls, and any
         /// exception they throw is not caught here.
         /// </summary>
-        public async void MostrarPopUp()
+        public async void MostrarPopUp(string poliza)
         {
             // The policy is fetched only when validation returns true.
-            if (await tusDatos.validarPolizaAs400(txtPoliza.Text))
+            if (await tusDatos.validarPolizaAs400(poliza))
             {
-                await tusDatos.getPolizaAquacis(txtPoliza.Text);
+                await tusDatos.getPolizaAquacis(poliza);
 
             }
         }

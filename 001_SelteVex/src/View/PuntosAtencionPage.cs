@@ -117,12 +117,21 @@ namespace SelteVex.View
             ppavm.PositionOnMap(sender, e);
         }
 
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            // The first OnAppearing comes before the first layout, while main.Height is still -1:
+            // the panel gets its starting place once the page has its size.
+            if (PanelList.TranslationY <= 0)
+                PanelList.TranslationY = main.Height / 2;
+        }
+
         protected async override void OnAppearing()
         {
             base.OnAppearing();
 
-            // PanelList starts pushed down by half the height of "main"; that height can still be
-            // -1 before the first layout pass, so the offset may be none.
+            // PanelList starts pushed down by half the height of "main"; before the first layout
+            // pass that height is still -1, and OnSizeAllocated places the panel then.
             PanelList.TranslationY = main.Height / 2;
             try
             {

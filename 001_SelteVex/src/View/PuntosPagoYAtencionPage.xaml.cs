@@ -127,6 +127,15 @@ namespace SelteVex.View
             ppavm.PositionOnMap(sender, e);
         }
 
+        protected override void OnSizeAllocated(double width, double height)
+        {
+            base.OnSizeAllocated(width, height);
+            // The first OnAppearing comes before the first layout, while main.Height is still -1:
+            // the panel gets its starting place once the page has its size.
+            if (PanelList.TranslationY <= 0)
+                PanelList.TranslationY = main.Height / 2;
+        }
+
         protected override async void OnAppearing()
         {
             base.OnAppearing();

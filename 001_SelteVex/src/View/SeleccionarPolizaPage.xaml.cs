@@ -92,13 +92,14 @@ namespace SelteVex.View
                                 {
                                     break;
                                 }
+                                // Every selected account without an alias shows its Nic.
+                                if (string.IsNullOrEmpty(p.Alias))
+                                {
+                                    p.Alias = p.Nic;
+                                }
                                 if (primera == true)
                                 {
                                     foo = p.Nic;
-                                    if (string.IsNullOrEmpty(p.Alias))
-                                    {
-                                        p.Alias = p.Nic;
-                                    }
                                     if (p.Alias.ToLower().Contains(sinAlias.ToLower()))
                                     {
                                         polizasStr = "(" + p.Nic + ")";

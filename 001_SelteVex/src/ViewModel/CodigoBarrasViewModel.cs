@@ -15,8 +15,8 @@ namespace SelteVex.ViewModel
 
             if (!string.IsNullOrEmpty(codigo.cd_CodigoBarras))
             {
-                Stream stream = barcodeService.ConvertImageStream(codigo.cd_CodigoBarras, 300, 130);
-                BarcodeImageSource = ImageSource.FromStream(() => { return stream; });
+                // Each load gets a new stream: a stream handed out once is read and closed.
+                BarcodeImageSource = ImageSource.FromStream(() => { return barcodeService.ConvertImageStream(codigo.cd_CodigoBarras, 300, 130); });
             }
         }
     }

@@ -266,10 +266,11 @@ namespace SelteVex.ViewModel
 
             if (HistorialPagos.Count() != 0)
             {
-                // The page count comes from num_TotalFilas on the first item. For example, 23 rows
-                // with Registros 10 gives Ceiling(2.3) = 3 pages, so Next stays enabled on pages 1
-                // and 2 only.
-                var TotalPaginas = Math.Ceiling(Convert.ToDouble(HistorialPagos.First().num_TotalFilas) / Convert.ToDouble(this.Registros));
+                // The page count comes from the largest num_TotalFilas: the e-mail and the document
+                // queries each carry their own total, and the longer one decides. For example, 23
+                // rows with Registros 10 gives Ceiling(2.3) = 3 pages, so Next stays enabled on
+                // pages 1 and 2 only.
+                var TotalPaginas = Math.Ceiling(Convert.ToDouble(HistorialPagos.Max(x => x.num_TotalFilas)) / Convert.ToDouble(this.Registros));
                 if (Convert.ToDouble(this.Pagina) < TotalPaginas)
                 {
                     Next = true;

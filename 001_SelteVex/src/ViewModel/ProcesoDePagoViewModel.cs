@@ -289,51 +289,60 @@ namespace SelteVex.ViewModel
                 Telefono = this.TelefonoPagos
             };
 
-            string respuesta = await apiService.RegistrarDocumentoPago(objetoPago);
-
-            if (!string.IsNullOrEmpty(respuesta))
+            // A failed call, a reply without a token or an unreadable bank code ends in the same
+            // error message, and the busy indicator is cleared below.
+            try
             {
-            // The token is the second-to-last '/' segment, so a trailing slash matters: "a/b/xyz/"
-            // splits into "a", "b", "xyz", "" and yields "xyz". A response with no '/' makes the
-            // index -1 and throws.
-            string[] respuestaToken = respuesta.Split('/');
-            string token = respuestaToken[respuestaToken.Length - 2];
-            App.ReferenciaPago = token;
+                string respuesta = await apiService.RegistrarDocumentoPago(objetoPago);
 
-
-
-            Pago referenciaPago = await apiService.ObtenerInformacionPago(token);
-
-
-            // CodigoBancoSeleccionado uses int.Parse, so a non-numeric cd_Banco throws here before
-            // IniciarPago is called.
-            PagoRequest pagoRequest = new PagoRequest
-            {
-                Contrato = AppConfiguration.CONTRATO_JALVETEC,
-                Gateway = "PSE",
-                ReferenciaPago = referenciaPago.DetallePago.ReferenciaPago,
-                datosAdicionales = new DatosAdicionales
+                if (!string.IsNullOrEmpty(respuesta))
                 {
-                    CodigoBancoSeleccionado = int.Parse(Banco.cd_Banco),
-                    NombreBancoSeleccionado = Banco.nm_Banco,
-                    TipoPersonaSeleccionado = TipoPersona.Value.ToString(),
-                    TipoDocumento = this.TipoDocumentoPagos.cd_TipoIdentificacion.ToString(),
-                    TipoDeIdentificacion = TipoDocumentoPagos.cd_TipoIdentificacion.ToString(),
-                    NoIdentificacion = this.NoIdentificacionPagos,
-                    Nombre = this.NombrePagos,
-                    Direccion = this.DireccionPagos,
-                    Telefono = this.TelefonoPagos
+                    // The token is the second-to-last '/' segment, so a trailing slash matters:
+                    // "a/b/xyz/" splits into "a", "b", "xyz", "" and yields "xyz". A response with
+                    // no '/' makes the index -1 and throws, which ends in the catch below.
+                    string[] respuestaToken = respuesta.Split('/');
+                    string token = respuestaToken[respuestaToken.Length - 2];
+                    App.ReferenciaPago = token;
+
+
+
+                    Pago referenciaPago = await apiService.ObtenerInformacionPago(token);
+
+
+                    // CodigoBancoSeleccionado uses int.Parse, so a non-numeric cd_Banco throws here
+                    // (to the catch below) before IniciarPago is called.
+                    PagoRequest pagoRequest = new PagoRequest
+                    {
+                        Contrato = AppConfiguration.CONTRATO_JALVETEC,
+                        Gateway = "PSE",
+                        ReferenciaPago = referenciaPago.DetallePago.ReferenciaPago,
+                        datosAdicionales = new DatosAdicionales
+                        {
+                            CodigoBancoSeleccionado = int.Parse(Banco.cd_Banco),
+                            NombreBancoSeleccionado = Banco.nm_Banco,
+                            TipoPersonaSeleccionado = TipoPersona.Value.ToString(),
+                            TipoDocumento = this.TipoDocumentoPagos.cd_TipoIdentificacion.ToString(),
+                            TipoDeIdentificacion = TipoDocumentoPagos.cd_TipoIdentificacion.ToString(),
+                            NoIdentificacion = this.NoIdentificacionPagos,
+                            Nombre = this.NombrePagos,
+                            Direccion = this.DireccionPagos,
+                            Telefono = this.TelefonoPagos
+                        }
+                    };
+                    pagoRequest.ReferenciaPago = referenciaPago.DetallePago.ReferenciaPago;
+
+                    PagoResponse response = await apiService.IniciarPago(pagoRequest);
+                    // The gateway response is passed to BancoPage as its navigation parameter.
+                    await navigationService.NavigateParameter("BancoPage", response);
+                    this.IsRunning = false;
+
                 }
-            };
-            pagoRequest.ReferenciaPago = referenciaPago.DetallePago.ReferenciaPago;
-
-                PagoResponse response = await apiService.IniciarPago(pagoRequest);
-                // The gateway response is passed to BancoPage as its navigation parameter.
-                await navigationService.NavigateParameter("BancoPage", response);
-                this.IsRunning = false;
-
+                else
+                {
+                    DependencyService.Get<IMessage>().ShortAlert("Ocurrio un error al iniciar el pago de esta factura, por favor contacte a soporte.");
+                }
             }
-            else
+            catch (Exception)
             {
                 DependencyService.Get<IMessage>().ShortAlert("Ocurrio un error al iniciar el pago de esta factura, por favor contacte a soporte.");
             }
@@ -344,8 +353,8 @@ namespace SelteVex.ViewModel
         #region Metodos
         /// <summary>
         /// Runs as async void from the constructor, so the constructor returns before the lists and
-        /// defaults are filled. Any exception stops the remaining steps and is caught without a
-        /// message.
+        /// defaults are filled. Any exception stops the remaining steps and is caught: the busy
+        /// indicator is cleared and a message is shown.
         /// </summary>
         public async void InicializarDatosAsync(Documento documento)
         {
@@ -446,9 +455,10 @@ namespace SelteVex.ViewModel
                 };
                 this.IsRunning = false;
             }
-            catch (Exception e)
+            catch (Exception)
             {
-
+                this.IsRunning = false;
+                DependencyService.Get<IMessage>().ShortAlert("Ocurrio un error al cargar los datos del pago de esta factura, por favor contacte a soporte.");
             }
 
         }

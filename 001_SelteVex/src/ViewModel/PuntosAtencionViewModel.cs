@@ -344,11 +344,17 @@ namespace SelteVex.ViewModel
         {
             get { return new Xamarin.Forms.Command(TrazarRuta); }
         }
-        private void TrazarRuta(object coordenada)
+        private async void TrazarRuta(object coordenada)
         {
             // Coordinates are formatted with the current culture. Replace(',', '.') turns a
             // decimal comma into a point, so the URL reads "10.42,-75.51" rather than
-            // "10,42,-75,51". Posicion must be set, or building the URL throws.
+            // "10,42,-75,51". Without a GPS position there is no start: the location message
+            // is shown instead.
+            if (Posicion == null)
+            {
+                await messagingService.ShowMessage("Servicios de ubicación de Google", "Al parecer su dispositivo presenta problemas para obtener la ubicación.");
+                return;
+            }
             CoordenadaResponse coordenadaObjeto = (CoordenadaResponse)coordenada;
             //latitude,longitude
             Device.OpenUri(new Uri("http://maps.google.com/maps?saddr=" + Convert.ToString(Posicion.Latitude).Replace(',','.') + "," + Convert.ToString(Posicion.Longitude).Replace(',', '.') + "&daddr=" + coordenadaObjeto.latitud.ToString().Replace(',', '.') + "," + coordenadaObjeto.longitud.ToString().Replace(',', '.') + "&directionsmode=transit"));
