@@ -97,6 +97,8 @@ namespace SelteVex.Droid
             if (view == null) return;
 
             snackbar = Snackbar.Make(view, msg, LENGTH);
+            // The action only dismisses the snackbar.
+            snackbar.SetAction(action, v => { });
             snackbar.SetActionTextColor(ContextCompat.GetColor(this, Resource.Color.colorOffWhite));
             var tv = snackbar.View.FindViewById<TextView>(Resource.Id.snackbar_text);
             tv.SetTextColor(ContextCompat.GetColorStateList(this, Resource.Color.colorOffWhite));
@@ -117,14 +119,15 @@ namespace SelteVex.Droid
         }
 
         /// <summary>
-        /// Needs a content view that contains Resource.Id.toolbar and txtToolbarTitle. The title is
-        /// set only when ActionBar is non-null.
+        /// Needs a content view that contains Resource.Id.toolbar and txtToolbarTitle. The toolbar
+        /// becomes the support action bar (the platform ActionBar stays null on an AppCompat theme),
+        /// and the title is set only when that is non-null.
         /// </summary>
         public void setUpToolbarWithBackArrow(String strTitle, bool isBackArrow)
         {
             toolbar = FindViewById<Toolbar>(Resource.Id.toolbar);
             SetSupportActionBar(toolbar);
-            ActionBar actionbar = ActionBar;
+            AndroidX.AppCompat.App.ActionBar actionbar = SupportActionBar;
             if (actionbar != null)
             {
                 actionbar.SetDisplayShowTitleEnabled(false);    // removing app label text

@@ -42,9 +42,8 @@ namespace SelteVex.Droid
         {
             base.OnSizeChanged(w, h, oldw, oldh);
 
-            // The bounds are replaced only when both width and height change. A change in one
-            // dimension keeps the old bounds.
-            if (w != oldw && h != oldh)
+            // The bounds are replaced whenever the width or the height changes.
+            if (w != oldw || h != oldh)
             {
                 _bounds = new RectF(0, 0, w, h);
             }

@@ -33,14 +33,15 @@ namespace SelteVex.Droid
                 Control.SetHintTextColor(Android.Content.Res.ColorStateList.ValueOf(Android.Graphics.Color.Gray));
 
                 // Only Keyboard.Numeric gets the number class. Every other keyboard, such as email
-                // or telephone, falls back to plain text.
+                // or telephone, falls back to plain text without suggestions. A password entry
+                // keeps its password variation, so its text stays hidden.
                 if (Element.Keyboard == Keyboard.Numeric)
                 {
-                    Control.InputType = InputTypes.ClassNumber;
+                    Control.InputType = InputTypes.ClassNumber | (Element.IsPassword ? InputTypes.NumberVariationPassword : 0);
                 }
                 else
                 {
-                    Control.InputType = InputTypes.ClassText;
+                    Control.InputType = InputTypes.ClassText | InputTypes.TextFlagNoSuggestions | (Element.IsPassword ? InputTypes.TextVariationPassword : 0);
                 }
             }
         }

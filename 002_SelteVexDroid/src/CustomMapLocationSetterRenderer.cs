@@ -30,12 +30,15 @@ namespace SelteVex.Droid
 
         protected override void OnMapReady(GoogleMap googleMap)
         {
+            base.OnMapReady(googleMap);
             _map = googleMap;
-            // Enabling the my-location layer throws SecurityException unless location permission
-            // was already granted.
-            _map.MyLocationEnabled = true;
             if (_map != null)
+            {
+                // Enabling the my-location layer throws SecurityException unless location
+                // permission was already granted.
+                _map.MyLocationEnabled = true;
                 _map.MapClick += GoogleMap_MapClick;
+            }
 
             lstMarkers = new List<Marker>();
             geocoder = new Geocoder();

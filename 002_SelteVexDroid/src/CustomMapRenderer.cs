@@ -43,6 +43,7 @@ namespace SelteVex.Droid
             if (_map != null)
             {
                 _map.MapClick -= GoogleMap_MapClick;
+                _map = null;
             }
             base.OnElementChanged(e);
 
@@ -76,6 +77,11 @@ namespace SelteVex.Droid
 
         protected override void OnMapReady(GoogleMap map)
         {
+            // The map is asked for more than once per element (by the base and twice in
+            // OnElementChanged); its handlers are attached on the first answer only, so one tap is
+            // handled once.
+            if (map == _map)
+                return;
             base.OnMapReady(map);
 
             _map = map;
