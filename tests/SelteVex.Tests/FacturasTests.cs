@@ -84,6 +84,27 @@ namespace SelteVex.Tests
         }
 
         [Fact]
+        public void TodasConLaBusquedaFiltradaJuntaLasPolizasVisibles()
+        {
+            using (var e = ConFavoritos("1234567", "3456789"))
+            {
+                // Una tercera póliza suscrita sin alias (su alias nunca se guardó).
+                e.Post("Gateway.Seguridad.AdministracionPolizas/API/NicFavorito/Suscribir", "{\"Nic\":\"2345678\",\"CorreoElectronico\":\"ana@example.com\"}");
+                e.Iniciar();
+                var vm = MisFacturas(e);
+                e.Comandos("tap " + e.Numero("Selec. Póliza"));
+                // La búsqueda deja dos de las tres y apaga "(Todas)"; se vuelve a encender.
+                e.Comandos("type " + e.Numero("SearchBar") + " 23");
+                e.Comandos("toggle " + Junto(e, "(Todas)", "Switch"));
+                e.Comandos("tap " + e.Numero("Aceptar"));
+
+                Assert.Equal("1234567,2345678", SelteVex.App.Polizas);
+                Assert.Equal("(1234567),(2345678)", vm.PolizasStr);
+                Assert.Empty(e.App.Errors);
+            }
+        }
+
+        [Fact]
         public void AgruparYDesagruparCambianElListado()
         {
             using (var e = ConFavoritos("1234567", "2345678"))
