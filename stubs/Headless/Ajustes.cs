@@ -1,7 +1,6 @@
 // Stand-in for the phone's own settings (its install, store, GPS switch): environment variables
 // with plain defaults, read each time so a test can change them (README lists them).
 using System;
-using System.Globalization;
 using System.IO;
 
 namespace SelteVex.Headless
@@ -50,10 +49,10 @@ namespace SelteVex.Headless
             }
         }
 
-        /// <summary>A version such as "1.2" as a number (invariant culture); null when it is not one.</summary>
-        public static decimal? Numero(string version)
+        /// <summary>A version such as "1.2" or "1.10.1", compared part by part (a bare "2" is "2.0"); null when it is not one.</summary>
+        public static Version Numero(string version)
         {
-            return decimal.TryParse(version, NumberStyles.Number, CultureInfo.InvariantCulture, out var n) ? n : (decimal?)null;
+            return version != null && Version.TryParse(version.Contains(".") ? version : version + ".0", out var v) ? v : null;
         }
     }
 }

@@ -17,7 +17,7 @@ namespace SelteVex.Headless.Servicios
         {
             var tienda = Ajustes.Numero(Ajustes.VersionTienda);
             var instalada = Ajustes.Numero(Ajustes.VersionApp);
-            return Task.FromResult(tienda.HasValue && instalada.HasValue && tienda.Value > instalada.Value);
+            return Task.FromResult(tienda != null && instalada != null && tienda > instalada);
         }
     }
 }
