@@ -85,27 +85,13 @@ namespace SelteVex.View
 
             // A location failure is caught on every platform; the default position from above is
             // then used to centre the map.
-            if (Device.RuntimePlatform == Device.iOS)
+            try
             {
-                try
-                {
-                    position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
-                }
-                catch (Exception ex)
-                {
-                    var msg = ex.Message;
-                }
+                position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
             }
-            else
+            catch (Exception ex)
             {
-                try
-                {
-                    position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(5000));
-                }
-                catch (Exception ex)
-                {
-                    var msg = ex.Message;
-                }
+                var msg = ex.Message;
             }
 
             var pos1 = new Xamarin.Forms.Maps.Position(position.Latitude, position.Longitude);

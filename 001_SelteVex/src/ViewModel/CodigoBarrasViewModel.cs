@@ -1,6 +1,5 @@
 using SelteVex.Model;
 using SelteVex.Interfaces;
-using System.IO;
 using Xamarin.Forms;
 
 namespace SelteVex.ViewModel
