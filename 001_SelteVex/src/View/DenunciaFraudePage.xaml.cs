@@ -82,7 +82,7 @@ namespace SelteVex.View
 			}
 			catch (Exception)
 			{
-				Console.WriteLine("error");
+				await DisplayAlert("Validar Póliza", "No fue posible validar la póliza. Verifique su conexión a internet.", "Aceptar");
 			}
 		}
 

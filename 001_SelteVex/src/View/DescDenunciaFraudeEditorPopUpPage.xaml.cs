@@ -42,8 +42,9 @@ namespace SelteVex.View
         {
             base.OnAppearing();
 
-            // Screens 320 units wide or narrower get label font size 16.
-            if (this.Width <= 320)
+            // Screens 320 units wide or narrower get label font size 16. Before its first layout the
+            // pop-up has no width yet (-1), so the page beneath it gives the screen's width.
+            if ((this.Width > 0 ? this.Width : Application.Current.MainPage.Width) <= 320)
             {
                 lblDescripcionFraude.FontSize = 16;
             }

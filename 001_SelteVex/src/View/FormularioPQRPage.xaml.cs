@@ -109,7 +109,7 @@ namespace SelteVex.View
             }
             catch (Exception)
             {
-                Console.WriteLine("error");
+                await DisplayAlert("Validar Póliza", "No fue posible validar la póliza. Verifique su conexión a internet.", "Ok");
             }
             
         }

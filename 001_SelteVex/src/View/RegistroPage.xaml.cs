@@ -78,9 +78,9 @@ namespace SelteVex.View
             var NIC_long = Convert.ToInt64(NIC.Text);
             var celular = Convert.ToInt64(NumeroCelular.Text);
             string[] NombreApellido = new string[] { };
-            if (!string.IsNullOrEmpty(Nombre.Text) && Nombre.Text.Split(' ').Length >= 2)
+            if (!string.IsNullOrEmpty(Nombre.Text) && Nombre.Text.Trim().Split(' ').Length >= 2)
             {
-                NombreApellido = Nombre.Text.Split(' ');
+                NombreApellido = Nombre.Text.Trim().Split(' ');
             }
             else
             {
